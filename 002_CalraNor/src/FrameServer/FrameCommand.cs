@@ -1,5 +1,4 @@
 using System;
-using SuperSocket.SocketBase.Command;
 using SuperSocket.SocketBase;
 
 namespace CalraNor.FrameServer
