@@ -1,11 +1,9 @@
 using TorviTro.Views.Common;
 using CalraNor.Common;
 using CalraNor.Common.Log;
-using CalraNor.Common.Net.Server;
 using CalraNor.Common.Utils;
 using CalraNor.JsonClient;
 using CalraNor.Views.Common.Beans;
-using CalraNor.Views.Common.Controls;
 using CalraNor.Views.Items;
 using CalraNor.Views.Panels.Tools;
 using System;
@@ -62,10 +60,9 @@ namespace TorviTro.Views.Dialog
                 // no prompt shown.
                 if (TorviTroParams.JZPlanMap.ContainsKey(mode))
                 {
-                    // The map value for the mode, not the key itself, is sent as the plan code. If
-                    // that value is not a string, `as` yields null and the code appears empty in
-                    // the message.
-                    string planCode = TorviTroParams.JZPlanMap[mode] as string ;
+                    // The map is keyed by the plan code (code -> name), so the selected key is the
+                    // plan code sent.
+                    string planCode = mode;
 
                     string msgContent = "{ \"ServiceName\":\"JTChoosePlan\"," +
                     "\"sortingPlanCode\":\"" + planCode + "\"}";

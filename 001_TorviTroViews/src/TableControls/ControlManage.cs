@@ -2,7 +2,6 @@ using TorviTro.Views.Panels;
 using CalraNor.Common.Log;
 using CalraNor.Views.Panels;
 using NorraNor.Views.Common;
-using NorraNor.Views.UsrControls.Common.Main;
 using System.Windows.Controls;
 
 namespace TorviTro.Views.TableControls
@@ -38,7 +37,7 @@ namespace TorviTro.Views.TableControls
             ui.SetManage(this);
 
 
-            return null;
+            return ui;
 
 
 

@@ -16,17 +16,10 @@ using CalraNor.Common.Utils;
 using CalraNor.JsonClient;
 using CalraNor.JsonClient.Eargs;
 using CalraNor.Views.Common;
-using CalraNor.Views.Common.Optype;
 using CalraNor.Views.Items;
 using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Panels.Tools;
-using CalraNor.Views.Table.Items;
-using CalraNor.Views.Table.Items.Extitem;
-using CalraNor.Views.Table.Rich;
-using NorraNor.Common.Config;
-using NorraNor.Common.Database.Bean;
 using NorraNor.Bussiness;
-using TorviTro.Views.TableControls.Basics.Dao.Hdg;
 using System.Drawing.Printing;
 using CalraNor.Common.File;
 

@@ -127,7 +127,7 @@ namespace TorviTro.Views.TableControls
             string carId = JsonContentTools.Instance.GetElement("carId", jsonObj);
 
             int carIndex;
-            // A carId that does not parse or falls outside the array leaves the tray status
+            // A carId that does not parse or is not a car of the status map leaves the tray status
             // untouched. Status 1 is the empty-tray code in the sort handler's legend.
             if (TryGetIndex(panelCarStatus.GetManage().carStatus, carId, out carIndex))
             {
@@ -274,12 +274,12 @@ namespace TorviTro.Views.TableControls
         }
 
         /// <summary>
-        /// True only when the value parses and lies within the list's bounds. A null list gives
-        /// false. Callers read index only when this returns true.
+        /// True only when the value parses and is a car id (key 1..N) of the status map. A null map
+        /// gives false. Callers read index only when this returns true.
         /// </summary>
-        private static bool TryGetIndex<T>(IList<T> list, string value, out int index)
+        private static bool TryGetIndex<T>(IDictionary<int, T> carStatus, string value, out int index)
         {
-            return int.TryParse(value, out index) && list != null && index >= 0 && index < list.Count;
+            return int.TryParse(value, out index) && carStatus != null && carStatus.ContainsKey(index);
         }
     }
 }

@@ -18,12 +18,13 @@ namespace TorviTro
         private ControlManage controlManage = null;
         private MainHomeManage mainHome = null;
         private MainControl main = null;
-        private ShortcutManage shortcut = null;
+        private TorviTro.Views.TableControls.ShortcutManage shortcut = null;
 
         public MainWindow()
         {
             // MainControl is built with the window, but it is configured only in Window_Loaded,
             // after the window has loaded.
+            InitializeComponent();
             main = new MainControl();
             
         }
@@ -45,10 +46,10 @@ namespace TorviTro
             // fetched. Fetching MainHomeManage creates it, and creating it subscribes it to socket
             // messages.
             main.SetMainWindows(this);
-            main.SetDatabase(DatabaseType.MSSQL);
+            main.SetDatabase(DatabaseType.Mysql);
             main.SetShowSql(true);
             main.SetCatchError(true);
-            main.SetLayoutMode(LayoutMode.Table);
+            main.SetLayoutMode(LayoutMode.NONE);
             main.SetMenuShow(true);
             main.SetShortcutShow(true);
             main.SetToolsBarShow(true);
@@ -56,7 +57,7 @@ namespace TorviTro
             serverManage = ServerManage.Instance;
             controlManage = ControlManage.Instance;
             mainHome = MainHomeManage.Instance;
-            shortcut = ShortcutManage.Instance;
+            shortcut = TorviTro.Views.TableControls.ShortcutManage.Instance;
             Init();
         }
 

@@ -64,7 +64,7 @@ namespace TorviTro.Views.TableControls.Basics.Table
         {
             // The dialog appears once SendMessage returns; it does not report whether the server
             // reloaded the slots.
-            string message = "{\"ServiceName\" ：\"RenewTrashSlot\"}";
+            string message = "{\"ServiceName\":\"RenewTrashSlot\"}";
             JsonContentTools.Instance.SendMessage("default", message);
             DialogTools.ShowConfirmDialog("信息发送成功");
         }

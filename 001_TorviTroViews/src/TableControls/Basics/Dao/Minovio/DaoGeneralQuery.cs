@@ -41,8 +41,8 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
         /// </summary>
         public int GetCountByCondition(Dictionary<string, ParamBean> maps, string keywords, string condition, String[] ignoreKeys)
         {
-            // WITH ROLLUP adds a summary row to the grouped result.
-            string group = "platId WITH ROLLUP";
+            // Grouped as GetDataByPage groups, so the count is the number of reason rows.
+            string group = " serverErrorReason ";
             string having = null;
             string dateCondition = null;
             

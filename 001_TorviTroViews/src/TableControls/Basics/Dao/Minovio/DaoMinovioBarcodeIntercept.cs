@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 条码截取记录
     /// </summary>
-    class DaoMinovioBarcodeIntercept : DaoBaseClass
+    class DaoMinovioBarcodeIntercept : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 条码截取记录对象数据表

@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 集包记录数据访问
     /// </summary>
-    class DaoMinovioPackageResult : DaoBaseClass
+    class DaoMinovioPackageResult : DaoBaseClass, IDaoBaseClass
     {
 
         #region 常量

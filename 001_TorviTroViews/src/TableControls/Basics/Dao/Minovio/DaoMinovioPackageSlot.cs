@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 集包口关闭记录
     /// </summary>
-    class DaoMinovioPackageSlot : DaoBaseClass
+    class DaoMinovioPackageSlot : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 集包口关闭记录对象数据表

@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 月台条码下车
     /// </summary>
-    class DaoMinovioPacketOff : DaoBaseClass
+    class DaoMinovioPacketOff : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 月台条码下车对象数据表

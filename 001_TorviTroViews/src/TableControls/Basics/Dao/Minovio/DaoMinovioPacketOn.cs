@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 月台条码上车
     /// </summary>
-    class DaoMinovioPacketOn : DaoBaseClass
+    class DaoMinovioPacketOn : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 月台条码上车对象数据表

@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 计划终止口
     /// </summary>
-    class DaoMinovioPlanDeparture : DaoBaseClass
+    class DaoMinovioPlanDeparture : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 计划终止口对象数据表

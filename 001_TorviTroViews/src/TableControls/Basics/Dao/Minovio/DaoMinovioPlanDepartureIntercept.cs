@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 计划终止记录
     /// </summary>
-    class DaoMinovioPlanDepartureIntercept : DaoBaseClass
+    class DaoMinovioPlanDepartureIntercept : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 计划终止记录对象数据表

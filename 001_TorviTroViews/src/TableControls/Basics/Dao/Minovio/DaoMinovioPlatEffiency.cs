@@ -13,7 +13,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 月台装车效率
     /// </summary>
-    class DaoMinovioPlatEffiency : DaoBaseClass
+    class DaoMinovioPlatEffiency : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 月台装车效率对象数据表
@@ -91,8 +91,8 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
             // today's recordDate rows are counted.
             if (maps == null)
             {
-                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + "00:00:00";
-                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + "23:59:059";
+                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00";
+                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59";
                 allColumns = " recordDate>='" + beginTime + "' and recordDate<='" + endTime + "'";
             }
             else
@@ -142,8 +142,8 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
             // Same default as GetCountByCondition: with no filters, only today's rows are used.
             if (maps == null)
             {
-                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + "00:00:00";
-                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + "23:59:059";
+                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00";
+                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59";
                 allColumns = " recordDate>='" + beginTime + "' and recordDate<='" + endTime + "'";
             };
           

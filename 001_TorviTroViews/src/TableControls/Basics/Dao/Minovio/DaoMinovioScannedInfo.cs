@@ -17,7 +17,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// Scan records from tt_jt_scanned_info. Pages are returned with an added reason column, looked
     /// up from each row's ErrorCode.
     /// </summary>
-    class DaoMinovioScannedInfo : DaoBaseClass
+    class DaoMinovioScannedInfo : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 分拣信息对象数据表

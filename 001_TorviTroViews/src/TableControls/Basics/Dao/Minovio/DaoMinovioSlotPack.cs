@@ -11,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 口操作记录
     /// </summary>
-    class DaoMinovioSlotPack : DaoBaseClass
+    class DaoMinovioSlotPack : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 口操作记录对象数据表
