@@ -197,7 +197,7 @@ namespace CalraNor.FrameDecoder
             return strSortMessage;
         }
 
-        private short GetShortBigEndian(int index, byte[] array)
+        internal static short GetShortBigEndian(int index, byte[] array)
         {
             // & binds tighter than |, so only the second byte is masked; the cast keeps the low 16
             // bits.

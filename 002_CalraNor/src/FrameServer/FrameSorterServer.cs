@@ -108,6 +108,26 @@ namespace CalraNor.FrameServer
         }
 
         /// <summary>
+        /// 建立服务器：在ServerHost/ServerPort上监听，挂接会话与命令处理，启动服务监控任务
+        /// （单线程策略时同时启动命令处理任务）
+        /// </summary>
+        public void BuildServer()
+        {
+            Setup(ServerHost, ServerPort);
+            NewSessionConnected += FrameServerNewSessionConnected;
+            SessionClosed += FrameSessionClosed;
+            NewRequestReceived += FrameServerNewRequestReceived;
+
+            if (threadStrategy.Equals(SERVER_THREAD_STRATEGY_SINGLE))
+            {
+                ServiceManager.Instance.CurrentExecutor.Execute(new CmdSingleThreadHandler());
+            }
+
+            serverRunTask = new FrameServerRunTask(this);
+            ServiceManager.Instance.CurrentExecutor.Execute(serverRunTask);
+        }
+
+        /// <summary>
         /// 关闭服务器
         /// </summary>
         public void ShutDown()

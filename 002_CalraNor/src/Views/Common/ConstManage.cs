@@ -29,6 +29,19 @@ namespace CalraNor.Views.Common
         public const string CONST_CONN_ALWAYS = "1008";
 
         /// <summary>
+        /// Column types of the tables the DAOs create (the helpers' CreateTable maps them).
+        /// </summary>
+        public const string CONST_DATA_TYPE_INT = "int";
+
+        public const string CONST_DATA_TYPE_BIGINT = "bigint";
+
+        public const string CONST_DATA_TYPE_VARCHAR = "varchar";
+
+        public const string CONST_DATA_TYPE_DATETIME = "datetime";
+
+        public const string CONST_DATA_TYPE_TEXT = "text";
+
+        /// <summary>
         /// A value code is the type code plus the index padded by Util.formatZero, e.g. "1002" +
         /// "000" gives "1002000".
         /// </summary>

@@ -10,6 +10,18 @@ namespace CalraNor.Common.Database.Bean
 
         public const int TYPE_LIST = 3;
 
+        /// <summary>
+        /// The filter cases of the MySQL helper: a value, a string[] or List&lt;string&gt; of values,
+        /// a DateBean range.
+        /// </summary>
+        public enum TYPE
+        {
+            EQUAL = TYPE_STRING,
+            INCLUDE = TYPE_ARRAY,
+            LARGER_SMALLER = TYPE_DATE,
+            EXCLUDE = TYPE_LIST
+        }
+
         public const string DEPUTY = "deputy";
         public const string MASTER = "master"; 
         private object value;

@@ -1,3 +1,4 @@
+using CalraNor.Views.Common;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
 using System;
