@@ -21,7 +21,6 @@ using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Panels.Tools;
 using NorraNor.Bussiness;
 using System.Drawing.Printing;
-using CalraNor.Common.File;
 
 namespace TorviTro.Views.TableControls
 {

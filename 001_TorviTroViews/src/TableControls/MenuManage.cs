@@ -1,6 +1,5 @@
 using TorviTro.Views.TableControls.Basics.Table.Minovio;
 using TorviTro.Views.TableControls.Basics.Table;
-using NorraNor.Views.Common.Item;
 using NorraNor.Views.Common;
 using NorraNor.Views.Panels;
 using System.Windows;

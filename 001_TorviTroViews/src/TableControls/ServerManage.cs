@@ -1,12 +1,8 @@
 using Newtonsoft.Json.Linq;
-using TorviTro.JsonCmd;
-using TorviTro.Views.Panels.Controls;
 using CalraNor;
-using CalraNor.Common.Interface;
 using CalraNor.Common.Utils;
 using CalraNor.FileInterface;
 using CalraNor.JsonClient;
-using CalraNor.Server;
 using CalraNor.Views.Common;
 using CalraNor.Views.Framework;
 using CalraNor.Views.Panels.Controls;

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using NorraNor.Common.File;
 using NorraNor;
 
 namespace TorviTro

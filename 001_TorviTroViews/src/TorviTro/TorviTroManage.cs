@@ -1,5 +1,4 @@
 using CalraNor.Common.Database;
-using CalraNor.DataSource;
 using NorraNor;
 
 namespace TorviTro

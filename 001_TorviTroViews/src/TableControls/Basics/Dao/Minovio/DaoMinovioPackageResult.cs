@@ -1,10 +1,8 @@
-using TorviTro.Views.TableControls.Table;
 using CalraNor.Common.Database.Bean;
 using System;
 using System.Collections.Generic;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.General;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 {

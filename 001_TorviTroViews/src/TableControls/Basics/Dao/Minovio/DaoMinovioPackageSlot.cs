@@ -2,8 +2,6 @@ using CalraNor.Common.Database.Bean;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio

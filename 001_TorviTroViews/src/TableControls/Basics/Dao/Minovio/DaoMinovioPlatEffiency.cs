@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 using CalraNor.Heper.Database.Bean;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio

@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using CalraNor.Common.Database.Dao;
 using System.Windows;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
-using CalraNor.Heper.Hardware.Plc.Bean;
 using CalraNor.Heper.Database.Bean;
 using System.Collections;
 

@@ -5,11 +5,8 @@ using System.Linq;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
 using CalraNor.Common.Log;
-using CalraNor.Common.Message;
 using CalraNor.Heper.Database;
 using CalraNor.Heper.Database.Bean;
-using CalraNor.Heper.Database.Constants;
-using CalraNor.Utils.Date;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 {

@@ -1,6 +1,5 @@
 using TorviTro.Views.TableControls.Basics.Dao.Minovio;
 using CalraNor.Common.Database.Dao;
-using CalraNor.Properties;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Panels.Controls;

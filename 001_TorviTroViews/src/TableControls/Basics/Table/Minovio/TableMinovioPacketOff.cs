@@ -15,6 +15,7 @@ using System.Windows.Controls;
 using TorviTro.Views.TableControls.Basics.Dao.Minovio;
 using TorviTro.Views.Panels;
 using TorviTro.Views.Common;
+using FtpUtil = TorviTro.Views.Common.FtpUtil;
 using CalraNor.Common.Log;
 
 namespace TorviTro.Views.TableControls.Basics.Table.Minovio

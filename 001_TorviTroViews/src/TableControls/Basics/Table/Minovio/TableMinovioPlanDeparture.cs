@@ -1,13 +1,9 @@
 using Newtonsoft.Json.Linq;
 using TorviTro.Views.TableControls.Basics.Dao.Minovio;
-using CalraNor.AppLogging;
-using CalraNor.Common.Tools;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Tables;
-using NorraNor.AppLogging;
-using NorraNor.Common.Tools;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
