@@ -76,6 +76,9 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
         }
         public string GetStatisticsData(Dictionary<string,ParamBean> maps, string keywords)
         {
+            // 重量合计 of the rows the page's filter selects.
+            System.Data.DataTable sum = dbHelper.GetAllData(GetDataBaseName(), "SUM(" + COLUMN_WEIGHT + ")", maps, null, false, null, null, null, null);
+            weightCount = (sum == null || sum.Rows.Count < 1 || sum.Rows[0][0] == DBNull.Value) ? 0.0 : Convert.ToDouble(sum.Rows[0][0]);
             // Zero is read as failure, so a true total of 0 also shows the failure text.
             if (weightCount == 0.0)
             {

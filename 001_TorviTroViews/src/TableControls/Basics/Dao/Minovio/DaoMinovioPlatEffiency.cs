@@ -173,9 +173,10 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
             + "sum((CASE HOUR(recordDate) WHEN '22'  THEN 1 ELSE 0  END)) AS 22点,"
             + "sum((CASE HOUR(recordDate) WHEN '23'  THEN 1 ELSE 0  END)) AS 23点," 
             + "count(recordDate) AS 总计";
-            // Any group passed in is replaced. Platforms are grouped by platId as an unsigned
-            // integer, and ROLLUP appends the 合计 total row.
-            group = "cast(platId as UNSIGNED INTEGER) WITH ROLLUP";
+            // Any group passed in is replaced. Platforms are grouped by platId (as the count is),
+            // and ROLLUP appends the total row; only a platId group gives it a null platId, so
+            // IFNULL can label it 合计.
+            group = "platId WITH ROLLUP";
             var list = dbHelper.GetDataPage(DATABASE_TABLE_NAME, pageSize, currentPage, count, findColumns, maps, GetKeywordsColumn(), keyword, allColumns, false, null, group,null,ignoreKeys);
 
             return list;
