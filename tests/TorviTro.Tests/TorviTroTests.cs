@@ -10,6 +10,8 @@ using CalraNor.Common;
 using CalraNor.Common.Bean;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
+using CalraNor.Common.Threads;
+using CalraNor.FrameServer;
 using CalraNor.Heper.Database.Bean;
 using CalraNor.JsonClient;
 using CalraNor.Views.Common;
@@ -264,8 +266,13 @@ namespace TorviTro.Tests
             links.AddNewDataInfo(Row(DaoLink.COLUMN_LINK_KEY, "tt-start", DaoLink.COLUMN_LINK_IP, "127.0.0.1",
                 DaoLink.COLUMN_LINK_PORT, port.ToString(), DaoLink.COLUMN_IS_SERVER, ConstManage.CONST_VALUE_LINK_TYPE_CLIENT,
                 DaoLink.COLUMN_IS_VALID, ConstManage.CONST_VALUE_STATUS_VALID, DaoLink.COLUMN_CONN_ALWAYS, ConstManage.CONST_VALUE_CONN_ALWAYS_YES));
+            // A frame server's tasks keep their names until their loop ends after a shutdown.
+            Func<bool> serverTasksEnded = () => !ServiceManager.Instance.IsTaskRunning(CmdSingleThreadHandler.TASK_NAME)
+                && !ServiceManager.Instance.IsTaskRunning(FrameServerRunTask.TASK_NAME + "-" + RenbeviaWcsInit.SorterServer.ServerPort);
             try
             {
+                RenbeviaWcsInit.SorterServer.ReadConfiguration();
+                Assert.True(CalraNorCoreTests.WaitFor(serverTasksEnded) || CalraNorCoreTests.WaitFor(serverTasksEnded));
                 RenbeviaWcsInit.Instance.Init();
                 Assert.Equal("127.0.0.1", RenbeviaWcsInit.SorterServer.ServerHost);
                 Assert.True(CalraNorCoreTests.WaitFor(peer.Pending));
@@ -292,6 +299,7 @@ namespace TorviTro.Tests
                 peer.Stop();
             }
             Assert.Empty(JsonSocketFactory.Instance.GetClients());
+            CalraNorCoreTests.WaitFor(serverTasksEnded);
         }
 
         /// <summary>
