@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CalraNor.Utils;
 using CalraNor.Common;
 
 namespace CalraNor

@@ -3,11 +3,8 @@ using CalraNor.Common.Log;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CalraNor.Controller;
-using CalraNor.Views.Common.Enumeration;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Tables.Bean;
-using CalraNor.Enumeration;
 
 namespace CalraNor
 {

@@ -1,5 +1,4 @@
 using CalraNor.Common.Log;
-using CalraNor.Common.Model.Builder;
 using CalraNor.Heper.Database;
 using CalraNor.Views.Common.Types;
 

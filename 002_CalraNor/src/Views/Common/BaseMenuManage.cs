@@ -1,6 +1,5 @@
 using CalraNor.Views.Common.ITool;
 using CalraNor.Views.Items;
-using CalraNor.Views.Main;
 using CalraNor.Views.Panels;
 using CalraNor.Views.Panels.Controls.ControlTool;
 using CalraNor.Views.Tables;
@@ -14,7 +13,6 @@ using CalraNor.Common.Database.Bean;
 using System.Collections.Generic;
 using CalraNor.Common;
 using CalraNor.Views.Tables.Dao;
-using CalraNor.Common.ConfigServer;
 using CalraNor.Views.Tables.Bean;
 
 namespace CalraNor.Views.Common

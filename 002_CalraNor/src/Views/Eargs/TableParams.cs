@@ -60,8 +60,8 @@ namespace CalraNor.Views.Eargs
         /// <param name="editConditionVisibility"></param>
         /// <param name="columnVisibility"></param>
         /// <param name="columnLength"></param>
-        /// <param name="columnType"></param>
-        public TableParams(string fieldName, string columnName, bool columnIsReadOnly, bool queryConditionVisibility, bool editConditionVisibility, bool columnVisibility, int columnLength, ColumnType columnType, Dictionary<string, ComboxItemBean> beans = null)
+        /// <param name="tableType"></param>
+        public TableParams(string fieldName, string columnName, bool columnIsReadOnly = false, bool queryConditionVisibility = true, bool editConditionVisibility = true, bool columnVisibility = true, int columnLength = 1, ColumnType tableType = ColumnType.TYPE_TEXT_BOX, Dictionary<string, ComboxItemBean> beans = null)
         {
             this.FieldName = fieldName;
             this.ColumnName = columnName;
@@ -70,7 +70,7 @@ namespace CalraNor.Views.Eargs
             this.EditConditionVisibility = editConditionVisibility;
             this.ColumnVisibility = columnVisibility;
             this.ColumnLength = columnLength;
-            this.ColumnType = columnType;
+            this.ColumnType = tableType;
             // Values is left null unless a dropdown map is passed, so readers of a non-combo
             // column must allow for null.
             this.Values = beans;

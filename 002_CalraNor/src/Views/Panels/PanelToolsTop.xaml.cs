@@ -1,5 +1,4 @@
 using CalraNor.Common.Log;
-using CalraNor.Common.Params;
 using CalraNor.Views.Common;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Items;

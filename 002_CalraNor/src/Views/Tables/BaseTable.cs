@@ -12,7 +12,7 @@ namespace CalraNor.Views.Tables
     /// <summary>
     /// 数据表格的父类
     /// </summary>
-    public abstract class BaseTable : ITable
+    public abstract class BaseTable : CalraNor.Views.Panels.Controls.ControlTool.ITable
     {
 
         /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using CalraNor.Common.Model;
 using CalraNor.Views.Common.Types;
-using CalraNor.Views.Dialogs;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Panels.Controls.ControlTool;

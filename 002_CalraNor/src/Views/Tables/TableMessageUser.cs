@@ -5,7 +5,6 @@ using CalraNor.Common.Model;
 using CalraNor.Views.Common;
 using CalraNor.Views.Common.Beans;
 using CalraNor.Views.Common.Types;
-using CalraNor.Views.Dialogs;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Panels.Controls.ControlTool;

@@ -1,3 +1,4 @@
+using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Utils;
 using CalraNor.Views.Common;
 using CalraNor.Views.Common.Beans;

@@ -48,7 +48,7 @@ namespace CalraNor.Common.Database.Bean
 
         
 
-        public TableInfo addDatabase(string name,string alias,string[] fields)
+        public TableInfo addDatabase(string name,string alias,params string[] fields)
         {
             return addDatabase(name, alias, fields,null);
         }

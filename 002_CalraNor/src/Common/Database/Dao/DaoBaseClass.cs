@@ -59,12 +59,12 @@ namespace CalraNor.Common.Database.Dao
             return dbHelper.IsTableExit(databaseName, this.GetDataBaseName());
         }
 
-        public DataTable GetAllData(Dictionary<string, ParamBean> maps, string condition, string group, string having, string[] ignoreKeys, bool isOrderDesc = false)
+        public DataTable GetAllData(Dictionary<string, ParamBean> maps = null, string condition = null, string group = null, string having = null, string[] ignoreKeys = null, bool isOrderDesc = false)
         {
             return dbHelper.GetAllData(GetDataBaseName(), null, maps, condition, isOrderDesc, GetOrderColumn(), group, having, ignoreKeys);
         }
 
-        public DbPageData GetDataByPage(int pageSize, int currentPage, int count, Dictionary<string, ParamBean> maps, string keywords, string[] ignoreKeys, string group = null, string having = null, bool isOrderDesc = false)
+        public DbPageData GetDataByPage(int pageSize, int currentPage, int count, Dictionary<string, ParamBean> maps, string keywords = null, string[] ignoreKeys = null, string group = null, string having = null, bool isOrderDesc = false)
         {
             return dbHelper.GetDataPage(GetDataBaseName(), pageSize, currentPage, count, "*", maps, GetKeywordsColumn(), keywords, null, isOrderDesc, GetOrderColumn(), group, having, ignoreKeys);
         }

@@ -67,7 +67,7 @@ namespace CalraNor.Common.Database.Dao
         /// <param name="group">分组语句</param>
         /// <param name="ignoreKeys">忽略的字段</param>
         /// <returns></returns> 
-        DataTable GetAllData(Dictionary<string, ParamBean> maps, string condition, string group, string having, string[] ignoreKeys, bool isOrderDesc = false);
+        DataTable GetAllData(Dictionary<string, ParamBean> maps = null, string condition = null, string group = null, string having = null, string[] ignoreKeys = null, bool isOrderDesc = false);
  
         /// <summary>
         /// 通过分页显示列表
@@ -81,7 +81,7 @@ namespace CalraNor.Common.Database.Dao
         /// <param name="having">having检索</param>
         /// <param name="ignoreKeys">忽略的字段名称</param>
         /// <returns></returns>
-        DbPageData GetDataByPage(int pageSize,int currentPage,int count,Dictionary<string, ParamBean> maps,string keywords,string[] ignoreKeys,string group=null,string having=null,bool isOrderDesc=false);
+        DbPageData GetDataByPage(int pageSize,int currentPage,int count,Dictionary<string, ParamBean> maps,string keywords = null,string[] ignoreKeys = null,string group=null,string having=null,bool isOrderDesc=false);
 
         /// <summary>
         /// 通过id删除数据库

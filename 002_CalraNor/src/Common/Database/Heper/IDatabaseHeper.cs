@@ -160,7 +160,7 @@ namespace CalraNor.Common.Database.Heper
         /// <param name="having"></param>
         /// <param name="ignoreKeys">忽略的字段</param>
         /// <returns></returns>
-        DataTable GetAllData(string tableName, string fileds, Dictionary<string, ParamBean> maps, string condition, bool isOrderDesc, string[] orderColumns, string group, string having, string[] ignoreKeys);
+        DataTable GetAllData(string tableName, string fileds, Dictionary<string, ParamBean> maps = null, string condition = null, bool isOrderDesc = false, string[] orderColumns = null, string group = null, string having = null, string[] ignoreKeys = null);
 
         /// <summary>
         /// 获取匹配到数据库的全部信息, 默认为20000个数据

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using CalraNor.Common.Log;
 using CalraNor.Common.Excel;
 using CalraNor.Common.Model;
-using CalraNor.Common.UI;
 
 namespace CalraNor.Common.Database.Mysql
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Common;
 using CalraNor.Common.Log;
 using CalraNor.Common.Model;
-using CalraNor.Common.Configuration;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Excel;
 

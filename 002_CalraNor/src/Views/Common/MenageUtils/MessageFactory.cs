@@ -2,7 +2,6 @@ using log4net.Core;
 using CalraNor.Common;
 using CalraNor.Common.Database;
 using CalraNor.Common.Database.Bean;
-using CalraNor.Common.Database.DataBase;
 using CalraNor.Common.Log;
 using CalraNor.Views.Tables.Dao;
 using System;

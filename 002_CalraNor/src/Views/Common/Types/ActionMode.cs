@@ -52,6 +52,23 @@ namespace CalraNor.Views.Common.Types
         TYPE_TIME,
         TYPE_ACTIONS,
         TYPE_LIST,
-        TYPE_LINK
+        TYPE_LINK,
+
+        // 其他写法的列类型, 指向上面的成员
+        TYPE_STRING = TYPE_TEXT_BOX,
+        TYPE_TEXT = TYPE_TEXT_BOX,
+        String = TYPE_TEXT_BOX,
+        Number = TYPE_TEXT_BOX,
+        TEXT_COLUMN = TYPE_TEXT_BOX,
+        DateTime = TYPE_TIME,
+        DATE = TYPE_TIME,
+        TIME = TYPE_TIME,
+        DateTimeOnly = TYPE_TIME,
+        DATA_COLUMN = TYPE_TIME,
+        Button = TYPE_BUTTON,
+        BUTTON = TYPE_ACTIONS,
+        BUTTONS = TYPE_ACTIONS,
+        CommandStrNoParam = TYPE_ACTIONS,
+        ACTION_COLUMN = TYPE_ACTIONS
     }
 }

@@ -6,12 +6,9 @@ using System.Windows.Media;
 using System.Windows.Forms.DataVisualization.Charting;
 
 using CalraNor.Common.Database.Dao;
-using CalraNor.Common.Net.Message;
 using CalraNor.Common.Log;
 using CalraNor.Common.Utils;
-using CalraNor.Common.Utils.Thread;
 using CalraNor.Heper.Database.Bean;
-using CalraNor.Net;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Items;
 using CalraNor.Views.Panels.Chart;
@@ -77,7 +74,7 @@ namespace CalraNor.Views.Panels.Controls
              *  3. 执行查询　
              *  4 . 初始化工具栏　
              * */
-        public void Init(string name,BaseTable table, IDaoBaseClass dao, Dictionary<string, TableParams> fields, int pageSize, int toolTopStyle, int toolButtomStyle, bool openKeywordSearch, bool loadDefaultCondition)
+        public void Init(string name,BaseTable table, IDaoBaseClass dao, Dictionary<string, TableParams> fields, int pageSize = 25, int toolTopStyle = 0, int toolButtomStyle = 0, bool openKeywordSearch = true, bool loadDefaultCondition = false)
         {
             this.name = name;
             this.table = table;
@@ -203,7 +200,7 @@ namespace CalraNor.Views.Panels.Controls
         #region ITool - 实现工具栏逻辑相关的接口方法
 
 
-        public void SetDateTimePicket(int by, int bM, int bd, int bh, int bm, int ey, int eM, int ed, int eh, int em)
+        public void SetDateTimePicket(int by, int bM, int bd, int bh, int bm, int ey, int eM, int ed, int eh = 23, int em = 59)
         {
             manage.SetDateTimePicket(by, bM, bd, bh, bm, ey, eM, ed, eh, em);
         }

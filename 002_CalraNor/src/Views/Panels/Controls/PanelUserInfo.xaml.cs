@@ -5,13 +5,10 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Documents;
 
-using CalraNor.Common.Database.DBoper;
-using CalraNor.Common.Database.DBUtil;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Views.Tables;
 using CalraNor.Heper.Database.Bean;
 using CalraNor.Common.Log;
-using CalraNor.Common.Utils.Thread;
 using CalraNor.Common.Utils;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Common;

@@ -13,6 +13,8 @@ namespace CalraNor.Views.Panels.Tools
         public PanelDataTime()
         {
             InitializeComponent();
+            // 默认选中今天, SetDate 在此基础上偏移
+            this.PickerDateTime.SelectedDate = DateTime.Today;
             this.initComBoBox();
         }
 
@@ -45,8 +47,7 @@ namespace CalraNor.Views.Panels.Tools
             ComboBoxMinute.SelectedIndex = minute;
         }
         /// <summary>
-        /// Adds offsets to the date already selected rather than setting it; fails when no date has
-        /// been selected.
+        /// Adds offsets to the date already selected (today at first) rather than setting it.
         /// </summary>
         public void SetDate(int year, int mouth, int day)
         {
