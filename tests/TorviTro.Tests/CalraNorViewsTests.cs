@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using CalraNor.Common.Database.Bean;
+using CalraNor.Views.Common;
+using CalraNor.Views.Tables.Dao;
+using CalraNor.Views.Tables.Service;
+using Xunit;
+
+namespace TorviTro.Tests
+{
+    /// <summary>
+    /// The data jobs behind the admin screens (users, roles and their menu, action and message grants),
+    /// run on the tables the fixture's first start seeded.
+    /// </summary>
+    [Collection("CalraNorViews")]
+    public class CalraNorViewsTests
+    {
+        private static Dictionary<string, object> RoleIds(params string[] ids)
+        {
+            return new Dictionary<string, object> { { "roleIdList", ids.ToList() } };
+        }
+
+        private static Dictionary<string, ParamBean> Grant(string roleId, string key, object value)
+        {
+            return new Dictionary<string, ParamBean>
+            {
+                { "role_id", new ParamBean(roleId) },
+                { key, new ParamBean(value) },
+                { "create_time", new ParamBean(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ParamType.TYPE_OTHERS) },
+                { "creator", new ParamBean("10001") },
+            };
+        }
+
+        private static string MenuRowId(string menuId)
+        {
+            return DaoMenu.Instance.GetAllData(new Dictionary<string, ParamBean> { { "menu_id", new ParamBean(menuId) } }).Rows[0]["id"].ToString();
+        }
+
+        [Fact]
+        public void FirstRunSeedsTheAdminWithRoleOneHoldingEveryMenuAndAction()
+        {
+            DataTable admin = DaoUser.Instance.GetAllData(new Dictionary<string, ParamBean> { { "user_id", new ParamBean("10001") } });
+            Assert.Equal("111111", admin.Rows[0]["user_password"].ToString());
+            Assert.Equal(ConstManage.CONST_VALUE_USER_STATUS_VALID, admin.Rows[0]["user_status"].ToString());
+
+            // The login path: the user's roles, then the roles' menus and action codes.
+            DataTable roles = DaoRole.Instance.listSysRoleByUserId(new Dictionary<string, object> { { "userId", admin.Rows[0]["id"] } });
+            Assert.Equal("1", roles.Rows[0]["id"].ToString());
+            List<Dictionary<string, object>> menus = ServiceMenu.Instance.listSysRoleMenu(RoleIds("1"));
+            Assert.Equal(new[] { "MenuUserManage", "MenuUsers", "MenuRoles" }, menus.Select(m => m["menu_id"].ToString()));
+            DataTable actions = DaoAction.Instance.listSysRoleActionCode(RoleIds("1"));
+            Assert.Equal(new[] { "RolesA101", "RolesA301", "UsersA401" }, actions.Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()).OrderBy(c => c));
+
+            // Constants: the modules of the menus plus the fixed value lists (user status valid/invalid...).
+            Assert.Equal(2, DaoConst.Instance.GetAllData(new Dictionary<string, ParamBean> { { "type_code", new ParamBean("1001") } }).Rows.Count);
+            Assert.Equal(2, DaoConst.Instance.GetAllData(new Dictionary<string, ParamBean> { { "type_code", new ParamBean(ConstManage.CONST_USER_STATUS) } }).Rows.Count);
+        }
+
+        [Fact]
+        public void MenuGrantsAreReplacedAndAMenuWithoutItsParentIsNotShown()
+        {
+            Dictionary<string, object> tree = ServiceMenu.Instance.listSysMenuRoleTreeInfo(new Dictionary<string, object> { { "roleId", "1" } }).Single();
+            Dictionary<string, object> userManage = ((List<Dictionary<string, object>>)tree["children"]).Single();
+            Assert.False(userManage.ContainsKey("checked"));
+            Assert.All((List<Dictionary<string, object>>)userManage["children"], leaf => Assert.True((bool)leaf["checked"]));
+
+            ServiceMenu.Instance.setSysRoleMenu("2", new List<Dictionary<string, ParamBean>> { Grant("2", "menu_id", MenuRowId("MenuUsers")) });
+            Assert.Empty(ServiceMenu.Instance.listSysRoleMenu(RoleIds("2")));
+
+            ServiceMenu.Instance.setSysRoleMenu("2", new List<Dictionary<string, ParamBean>>
+            {
+                Grant("2", "menu_id", MenuRowId("MenuUserManage")), Grant("2", "menu_id", MenuRowId("MenuUsers"))
+            });
+            Assert.Equal(new[] { "MenuUserManage", "MenuUsers" }, ServiceMenu.Instance.listSysRoleMenu(RoleIds("2")).Select(m => m["menu_id"].ToString()));
+        }
+
+        [Fact]
+        public void ActionGrantsAreGroupedByModuleAndReplaced()
+        {
+            Dictionary<string, object> tree = ServiceAction.Instance.listSysActionRoleTreeInfo(new Dictionary<string, object> { { "roleId", "1" } }).Single();
+            Dictionary<string, object> roles = ((List<Dictionary<string, object>>)tree["children"]).Single(g => g["text"].ToString() == "角色信息");
+            List<Dictionary<string, object>> leaves = (List<Dictionary<string, object>>)roles["children"];
+            Assert.Equal(new[] { "RolesA101", "RolesA301" }, leaves.Select(l => l["id"].ToString()).OrderBy(c => c));
+            Assert.All(leaves, leaf => Assert.True((bool)leaf["checked"]));
+
+            ServiceAction.Instance.setSysRoleAction("3", new List<Dictionary<string, ParamBean>> { Grant("3", "action_code", "RolesA301") });
+            ServiceAction.Instance.setSysRoleAction("3", new List<Dictionary<string, ParamBean>> { Grant("3", "action_code", "UsersA401") });
+            Assert.Equal(new[] { "UsersA401" }, DaoAction.Instance.listSysRoleActionCode(RoleIds("3")).Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()));
+        }
+
+        [Fact]
+        public void UserRolesAreReplacedAndCountedPerRole()
+        {
+            Dictionary<string, ParamBean> user = new Dictionary<string, ParamBean> { { "userId", new ParamBean("77") } };
+            ServiceUser.Instance.setSysRoleUser("77", new List<Dictionary<string, ParamBean>> { Grant("1", "user_id", "77") });
+            DataRow role = DaoRole.Instance.listSysUserRole(user).Rows.Cast<DataRow>().Single(r => r["role_id"].ToString() == "1");
+            Assert.Equal(1L, (long)role["user_count"]);
+
+            ServiceUser.Instance.setSysRoleUser("77", null);
+            role = DaoRole.Instance.listSysUserRole(user).Rows.Cast<DataRow>().Single(r => r["role_id"].ToString() == "1");
+            Assert.Equal(0L, (long)role["user_count"]);
+        }
+
+        [Fact]
+        public void MessageTypeGrantsAreReplacedThroughTheRoleTree()
+        {
+            Dictionary<string, ParamBean> role = new Dictionary<string, ParamBean> { { "roleId", new ParamBean("4") } };
+            ServiceMessage.Instance.setSysRoleMessage("4", new List<Dictionary<string, ParamBean>> { Grant("4", "type_id", "1") });
+            Dictionary<string, object> type = ((List<Dictionary<string, object>>)ServiceMessage.Instance.listSysMessageRoleTreeInfo(role).Single()["children"]).Single();
+            Assert.Equal("系统消息", type["text"].ToString());
+            Assert.True((bool)type["checked"]);
+
+            ServiceMessage.Instance.setSysRoleMessage("4", null);
+            type = ((List<Dictionary<string, object>>)ServiceMessage.Instance.listSysMessageRoleTreeInfo(role).Single()["children"]).Single();
+            Assert.False(type.ContainsKey("checked"));
+        }
+    }
+}
