@@ -1,6 +1,5 @@
 using CalraNor.Views.Common.ITool;
 using CalraNor.Views.Items;
-using CalraNor.Views.Main;
 using CalraNor.Views.Panels;
 using CalraNor.Views.Panels.Controls.ControlTool;
 using CalraNor.Views.Tables;
@@ -14,7 +13,6 @@ using CalraNor.Common.Database.Bean;
 using System.Collections.Generic;
 using CalraNor.Common;
 using CalraNor.Views.Tables.Dao;
-using CalraNor.Common.ConfigServer;
 using CalraNor.Views.Tables.Bean;
 
 namespace CalraNor.Views.Common
@@ -80,7 +78,7 @@ namespace CalraNor.Views.Common
         /// <summary>
         /// 修改密码
         /// </summary>
-        public const string MENU_USER_PASSWORD = "Password";
+        public const string MENU_USER_PASSWORD = "UserPassword";
 
         /// <summary>
         /// 用户消息
@@ -442,7 +440,7 @@ namespace CalraNor.Views.Common
                 BtnChangeOpenType(MENU_OPEN_PANEL_MENU, false);
             }
 
-            if (currentButtonStyle.Equals("image"))
+            if (currentButtonStyle.Equals(MENU_BUTTON_IMAGE_MENU))
             {
                 BtnChangeButtonStyle(MENU_BUTTON_IMAGE_MENU, false);
             }
@@ -549,7 +547,7 @@ namespace CalraNor.Views.Common
 
                 if (isWriteConfig)
                 {
-                    ConfigHelper.SetConfigString("WindowButtonStyle", "button");
+                    ConfigHelper.SetConfigString("WindowButtonStyle", MENU_BUTTON_TXT_MENU);
                 }
             }
             else if (btnStyle.Equals(MENU_BUTTON_IMAGE_MENU))
@@ -562,7 +560,7 @@ namespace CalraNor.Views.Common
 
                 if (isWriteConfig)
                 {
-                    ConfigHelper.SetConfigString("WindowButtonStyle", "image");
+                    ConfigHelper.SetConfigString("WindowButtonStyle", MENU_BUTTON_IMAGE_MENU);
                 }
             }
             main.GetStyleManage().ChangeButton(ins, outs);

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Controls;
-using CalraNor.Common.ConfigServer;
 using CalraNor.JsonClient;
 using CalraNor.Views.Panels.Controls;
 

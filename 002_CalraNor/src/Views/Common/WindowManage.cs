@@ -14,7 +14,7 @@ namespace CalraNor.Views.Common
         private Dictionary<string, UserControl> panels;//窗体集合
         private static WindowManage instance;
         public bool IsOpenByWindow = true;//是否以窗体方式控件方式打开
-        public string WindowButtonStyle = "image";
+        public string WindowButtonStyle = BaseMenuManage.MENU_BUTTON_IMAGE_MENU;
         public bool IsOpenCenter = false;//是否居中弹出
 
         public WindowManage()
@@ -37,7 +37,7 @@ namespace CalraNor.Views.Common
         private void InitControlsMap()
         {
             // Panels are constructed before ReadConfiguration runs, so while they are built the
-            // flags still hold their defaults (true, "image", false).
+            // flags still hold their defaults (true, "ButtonImage", false).
             panels = new Dictionary<string, UserControl>();
             InitControls();
             ReadConfiguration();

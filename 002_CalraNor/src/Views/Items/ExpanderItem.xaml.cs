@@ -1,5 +1,4 @@
 using CalraNor.Common.Log;
-using CalraNor.Common.Util;
 using System;
 using System.Collections.Generic;
 using System.Windows;
