@@ -6,7 +6,6 @@ using CalraNor.Common;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
 using CalraNor.Common.Utils;
-using CalraNor.Heper.Database;
 using CalraNor.Views.Common;
 using CalraNor.Views.Tables.Bean;
 using CalraNor.Views.Tables.Dao;
@@ -33,11 +32,7 @@ namespace TorviTro.Tests
 
         public CalraNorShellFixture()
         {
-            if (DbManager.Instance.GetDbHelper() == null)
-            {
-                DbManager.Instance.ReadConfguration();
-                DbManager.Instance.Init();
-            }
+            TestDatabase.Init();
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
             // DaoUser/DaoRole hide AddNewDataInfo with versions that need dialogs or a session.
@@ -165,12 +160,13 @@ namespace TorviTro.Tests
         }
 
         /// <summary>
-        /// Under the test host ConfigHelper.SetConfigString writes the test assembly's own
-        /// .config in the output folder, the file ConfigurationManager reads. A new start is
-        /// stood in for by reloading appSettings; the keys are read before this test never.
+        /// The menu settings as BtnChangeButtonStyle/BtnChangeOpenType/BtnChangeOpenPosition
+        /// write them, read at the next start as WindowManage.ReadConfiguration reads them. Under
+        /// the test host SetConfigString writes the test assembly's .config in the output folder;
+        /// a new application domain on that file stands for the next start.
         /// </summary>
         [Fact]
-        public void MenuSettingsAreReadBackAsWritten()
+        public void MenuSettingsWrittenAreReadAtNextStart()
         {
             string[] keys = { "WindowButtonStyle", "IsOpenByWindow", "IsOpenCenter" };
             string[] written = { BaseMenuManage.MENU_BUTTON_TXT_MENU, "false", "true" };
@@ -180,28 +176,42 @@ namespace TorviTro.Tests
             {
                 before[i] = cfg.AppSettings.Settings[keys[i]].Value;
             }
+            AppDomain next = null;
             try
             {
-                // What BtnChangeButtonStyle/BtnChangeOpenType/BtnChangeOpenPosition write.
                 for (int i = 0; i < keys.Length; i++)
                 {
                     ConfigHelper.SetConfigString(keys[i], written[i]);
                 }
-                ConfigurationManager.RefreshSection("appSettings");
+                AppDomainSetup setup = new AppDomainSetup();
+                setup.ApplicationBase = AppDomain.CurrentDomain.BaseDirectory;
+                setup.ConfigurationFile = cfg.FilePath;
+                next = AppDomain.CreateDomain("NextStart", null, setup);
+                next.DoCallBack(ReadMenuSettings);
 
-                // What WindowManage.ReadConfiguration reads and BaseMenuManage.InitSetting compares.
-                Assert.Equal(BaseMenuManage.MENU_BUTTON_TXT_MENU, ConfigHelper.GetConfigString("WindowButtonStyle"));
-                Assert.False(ConfigHelper.GetConfigBool("IsOpenByWindow"));
-                Assert.True(ConfigHelper.GetConfigBool("IsOpenCenter"));
+                // InitSetting keeps the image style only for MENU_BUTTON_IMAGE_MENU.
+                Assert.Equal(BaseMenuManage.MENU_BUTTON_TXT_MENU, next.GetData("WindowButtonStyle"));
+                Assert.Equal(false, next.GetData("IsOpenByWindow"));
+                Assert.Equal(true, next.GetData("IsOpenCenter"));
             }
             finally
             {
+                if (next != null)
+                {
+                    AppDomain.Unload(next);
+                }
                 for (int i = 0; i < keys.Length; i++)
                 {
                     ConfigHelper.SetConfigString(keys[i], before[i]);
                 }
-                ConfigurationManager.RefreshSection("appSettings");
             }
+        }
+
+        private static void ReadMenuSettings()
+        {
+            AppDomain.CurrentDomain.SetData("IsOpenByWindow", ConfigHelper.GetConfigBool("IsOpenByWindow"));
+            AppDomain.CurrentDomain.SetData("WindowButtonStyle", ConfigHelper.GetConfigString("WindowButtonStyle"));
+            AppDomain.CurrentDomain.SetData("IsOpenCenter", ConfigHelper.GetConfigBool("IsOpenCenter"));
         }
     }
 }
