@@ -103,7 +103,7 @@ namespace TorviTro.Tests
         }
 
         /// <summary>
-        /// PanelLogin.DoLoginHandle without its UI: the same calls in the same order.
+        /// PanelLogin.DoLoginHandle (with LoadGrants) without its UI: the same calls in the same order.
         /// </summary>
         [Fact]
         public void LoginStepsLoadRolesMenusActionsAndWriteTheLog()

@@ -1,6 +1,5 @@
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Log;
-using CalraNor.Common.Utils;
 using CalraNor.Views.Common;
 using CalraNor.Views.Items;
 using CalraNor.Views.Panels.Controls;
@@ -8,10 +7,8 @@ using CalraNor.Views.Panels.Controls.ControlTool;
 using CalraNor.Views.Tables;
 using CalraNor.Views.Tables.Bean;
 using CalraNor.Views.Tables.Dao;
-using CalraNor.Views.Tables.Service;
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -239,37 +236,13 @@ namespace CalraNor.Views.Panels
                 return;
             }
 
+            // SessionUser 缓存权限列表，所以重建一个
             Dictionary<string, ParamBean> conditionMap = new Dictionary<string, ParamBean>();
             conditionMap.Add("id", new ParamBean(oldUser.UserInfo["id"]));
-            DataTable user = DaoUser.Instance.GetDataByPage(0, 1, 1, conditionMap, null, null, null, null, false).QueryDataTable;
-            if (user == null || user.Rows.Count < 1)
-            {
-                return;
-            }
             SessionUser sessionUser = new SessionUser();
-            sessionUser.SetUserInfo(user);
-
-            Dictionary<string, object> map = new Dictionary<string, object>();
-            map.Add("userId", user.Rows[0]["id"]);
-            List<Dictionary<string, object>> roleList = Util.TableToMap(DaoRole.Instance.listSysRoleByUserId(map));
-            List<string> roleIdList = new List<string>();
-            if (roleList != null)
-            {
-                foreach (Dictionary<string, object> row in roleList)
-                {
-                    roleIdList.Add(row["id"].ToString());
-                }
-            }
-            sessionUser.RoleList = roleList;
-
-            // 没有角色时不查菜单与操作，权限为空
-            if (roleIdList.Count > 0)
-            {
-                map = new Dictionary<string, object>();
-                map.Add("roleIdList", roleIdList);
-                sessionUser.MenuList = ServiceMenu.Instance.listSysRoleMenu(map);
-                sessionUser.ActionCodeList = Util.TableToMap(DaoAction.Instance.listSysRoleActionCode(map));
-            }
+            sessionUser.SetUserInfo(DaoUser.Instance.GetDataByPage(0, 1, 1, conditionMap, null, null, null, null, false).QueryDataTable);
+            // 没有角色时权限为空
+            PanelLogin.LoadGrants(sessionUser);
             RenbeviaParams.Instance.sessionUser = sessionUser;
 
             menuManager.ShutDown();

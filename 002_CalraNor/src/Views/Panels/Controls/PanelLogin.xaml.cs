@@ -117,42 +117,11 @@ namespace CalraNor.Views.Panels.Controls
                 SessionUser sessionUser = new SessionUser();
                 sessionUser.SetUserInfo(user);
 
-                Dictionary<string, object> map = new Dictionary<string, object>();
-                map.Add("userId", user.Rows[0]["id"]);
-                List<Dictionary<string, object>> roleList = Util.TableToMap(DaoRole.Instance.listSysRoleByUserId(map));
-                if (roleList == null || roleList.Count == 0)
+                if (!LoadGrants(sessionUser))
                 {
                     this.DoOtherThreadTask("SetMessage", "用户尚未分配角色，无法登录！");
                     return;
                 }
-
-                sessionUser.RoleList = roleList;
-
-                List<string> roleIdList = new List<string>();
-                foreach (Dictionary<string, object> row in roleList)
-                {
-                    roleIdList.Add(row["id"].ToString());
-                }
-
-                map = new Dictionary<string, object>();
-                map.Add("roleIdList", roleIdList);
-                List<Dictionary<string, object>> menuList = ServiceMenu.Instance.listSysRoleMenu(map);
-                if (menuList != null && menuList.Count > 0)
-                {
-                    List<string> authIds = new List<string>();
-                    foreach (Dictionary <string, object> menu in menuList)
-                    {
-                        if (!"".Equals(menu["url"]))
-                        {
-                            authIds.Add(menu["url"].ToString());
-                        }
-                    }
-
-                    sessionUser.MenuList = menuList;
-                }
-
-                List<Dictionary<string, object>> actionCodeList = Util.TableToMap(DaoAction.Instance.listSysRoleActionCode(map));
-                sessionUser.ActionCodeList = actionCodeList;
 
                 RenbeviaParams.Instance.sessionUser = sessionUser;
 
@@ -171,6 +140,49 @@ namespace CalraNor.Views.Panels.Controls
                 Logger.LogError(PANEL_NAME, e.Message);
                 this.DoOtherThreadTask("SetMessage", "登陆出错！");
             }
+        }
+
+        /// <summary>
+        /// 读取用户的角色、菜单和操作权限（登陆与刷新权限共用）；用户没有角色时返回 false
+        /// </summary>
+        public static bool LoadGrants(SessionUser sessionUser)
+        {
+            Dictionary<string, object> map = new Dictionary<string, object>();
+            map.Add("userId", sessionUser.UserInfo["id"]);
+            List<Dictionary<string, object>> roleList = Util.TableToMap(DaoRole.Instance.listSysRoleByUserId(map));
+            if (roleList == null || roleList.Count == 0)
+            {
+                return false;
+            }
+
+            sessionUser.RoleList = roleList;
+
+            List<string> roleIdList = new List<string>();
+            foreach (Dictionary<string, object> row in roleList)
+            {
+                roleIdList.Add(row["id"].ToString());
+            }
+
+            map = new Dictionary<string, object>();
+            map.Add("roleIdList", roleIdList);
+            List<Dictionary<string, object>> menuList = ServiceMenu.Instance.listSysRoleMenu(map);
+            if (menuList != null && menuList.Count > 0)
+            {
+                List<string> authIds = new List<string>();
+                foreach (Dictionary <string, object> menu in menuList)
+                {
+                    if (!"".Equals(menu["url"]))
+                    {
+                        authIds.Add(menu["url"].ToString());
+                    }
+                }
+
+                sessionUser.MenuList = menuList;
+            }
+
+            List<Dictionary<string, object>> actionCodeList = Util.TableToMap(DaoAction.Instance.listSysRoleActionCode(map));
+            sessionUser.ActionCodeList = actionCodeList;
+            return true;
         }
 
         public void LoginAction()
