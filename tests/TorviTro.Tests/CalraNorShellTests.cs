@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Reflection;
+using System.Web;
 using CalraNor.Common;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
@@ -29,6 +31,7 @@ namespace TorviTro.Tests
         public string Module { get { return "Shell" + Suffix; } }
         public const string Password = "pw";
         public string RoleId;
+        private List<string> menuIds = new List<string>();
 
         public CalraNorShellFixture()
         {
@@ -51,7 +54,8 @@ namespace TorviTro.Tests
             DaoMenu.Instance.BatchAddData(menus, 500, 1000);
             foreach (string menu in new string[] { RootMenu, ChildMenu, OrphanMenu })
             {
-                DaoRoleMenu.Instance.AddNewDataInfo(Row("role_id", RoleId, "menu_id", IdOf(DaoMenu.Instance, "menu_id", menu), "create_time", now, "creator", "test"));
+                menuIds.Add(IdOf(DaoMenu.Instance, "menu_id", menu));
+                DaoRoleMenu.Instance.AddNewDataInfo(Row("role_id", RoleId, "menu_id", menuIds[menuIds.Count - 1], "create_time", now, "creator", "test"));
             }
 
             ActionManage.Instance.CreateAction("A101", "查询", Module);
@@ -76,8 +80,12 @@ namespace TorviTro.Tests
 
         public void Dispose()
         {
-            DaoRoleAction.Instance.DeleteDataInfoByCondition(Row("role_id", RoleId), null, null, null, null);
-            DaoRoleMenu.Instance.DeleteDataInfoByCondition(Row("role_id", RoleId), null, null, null, null);
+            // Grants by menu and action, also those a DAO's first-run defaults gave role 1.
+            DaoRoleAction.Instance.DeleteDataInfoByCondition(Row("action_code", Module + "A101"), null, null, null, null);
+            foreach (string menuId in menuIds)
+            {
+                DaoRoleMenu.Instance.DeleteDataInfoByCondition(Row("menu_id", menuId), null, null, null, null);
+            }
             DaoRoleUser.Instance.DeleteDataInfoByCondition(Row("role_id", RoleId), null, null, null, null);
             DaoAction.Instance.DeleteDataInfoByCondition(Row("system_module", Module), null, null, null, null);
             foreach (string menu in new string[] { RootMenu, ChildMenu, OrphanMenu })
@@ -209,9 +217,27 @@ namespace TorviTro.Tests
 
         private static void ReadMenuSettings()
         {
+            KeepClientConfiguration();
             AppDomain.CurrentDomain.SetData("IsOpenByWindow", ConfigHelper.GetConfigBool("IsOpenByWindow"));
             AppDomain.CurrentDomain.SetData("WindowButtonStyle", ConfigHelper.GetConfigString("WindowButtonStyle"));
             AppDomain.CurrentDomain.SetData("IsOpenCenter", ConfigHelper.GetConfigBool("IsOpenCenter"));
+        }
+
+        /// <summary>
+        /// Mono only: the first use of HttpRuntime (ConfigHelper's cache) replaces
+        /// ConfigurationManager's configuration system with System.Web's, which has no appSettings;
+        /// .NET Framework keeps it. Starts HttpRuntime and puts the client system back.
+        /// </summary>
+        private static void KeepClientConfiguration()
+        {
+            FieldInfo field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            if (field == null)
+            {
+                return;
+            }
+            object client = field.GetValue(null);
+            object started = HttpRuntime.Cache;
+            field.SetValue(null, client);
         }
     }
 }
