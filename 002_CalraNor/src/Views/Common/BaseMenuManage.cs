@@ -78,7 +78,7 @@ namespace CalraNor.Views.Common
         /// <summary>
         /// 修改密码
         /// </summary>
-        public const string MENU_USER_PASSWORD = "Password";
+        public const string MENU_USER_PASSWORD = "UserPassword";
 
         /// <summary>
         /// 用户消息
@@ -440,7 +440,7 @@ namespace CalraNor.Views.Common
                 BtnChangeOpenType(MENU_OPEN_PANEL_MENU, false);
             }
 
-            if (currentButtonStyle.Equals("image"))
+            if (currentButtonStyle.Equals(MENU_BUTTON_IMAGE_MENU))
             {
                 BtnChangeButtonStyle(MENU_BUTTON_IMAGE_MENU, false);
             }
@@ -547,7 +547,7 @@ namespace CalraNor.Views.Common
 
                 if (isWriteConfig)
                 {
-                    ConfigHelper.SetConfigString("WindowButtonStyle", "button");
+                    ConfigHelper.SetConfigString("WindowButtonStyle", MENU_BUTTON_TXT_MENU);
                 }
             }
             else if (btnStyle.Equals(MENU_BUTTON_IMAGE_MENU))
@@ -560,7 +560,7 @@ namespace CalraNor.Views.Common
 
                 if (isWriteConfig)
                 {
-                    ConfigHelper.SetConfigString("WindowButtonStyle", "image");
+                    ConfigHelper.SetConfigString("WindowButtonStyle", MENU_BUTTON_IMAGE_MENU);
                 }
             }
             main.GetStyleManage().ChangeButton(ins, outs);
