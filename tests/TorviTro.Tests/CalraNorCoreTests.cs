@@ -24,6 +24,11 @@ namespace TorviTro.Tests
 {
     public class CalraNorCoreTests
     {
+        public CalraNorCoreTests()
+        {
+            TestDatabase.Init();
+        }
+
         [Fact]
         public void DatabaseSectionCredentialsAreTheEncryptedOnesAndConnect()
         {
@@ -32,7 +37,6 @@ namespace TorviTro.Tests
             Assert.Contains("Uid=" + Util.Encrypt("torvitro", 0) + ";", conn);
             Assert.Contains("Pwd=" + Util.Encrypt("torvitro", 1) + ";", conn);
 
-            TestDatabase.Init();
             Assert.Equal("torvitro_test", DbHelper.CurrentHelper.GetDatabaseName());
             Assert.True(DbHelper.CurrentHelper.HeartBeat());
         }
@@ -40,9 +44,9 @@ namespace TorviTro.Tests
         [Fact]
         public void DaoRoundTripThroughTheMysqlHelper()
         {
-            TestDatabase.Init();
-            IDaoBaseClass dao = DaoUser.Instance;
-            Assert.True(((DaoBaseClass)dao).IsTableExit());
+            // the base DAO path (DaoUser's own add/update prompt through the UI, which Mono can't load)
+            DaoBaseClass dao = DaoUser.Instance;
+            Assert.True(dao.IsTableExit());
             string userId = "9" + DateTime.Now.ToString("HHmmssfff").Substring(1);
             dao.AddNewDataInfo(new Dictionary<string, ParamBean>
             {
@@ -171,11 +175,13 @@ namespace TorviTro.Tests
                     stream.Write(reply, 0, reply.Length);
                     Assert.True(WaitFor(() => received.Count == 1));
                     Assert.Equal("{\"type\":\"中文\"}", received[0]);
+
+                    JsonSocketFactory.Instance.RemoveClient("core-test");
+                    Assert.Null(JsonSocketFactory.Instance.GetClient("core-test"));
                 }
             }
             finally
             {
-                JsonSocketFactory.Instance.RemoveClient("core-test");
                 peer.Stop();
             }
         }

@@ -217,27 +217,10 @@ namespace TorviTro.Tests
 
         private static void ReadMenuSettings()
         {
-            KeepClientConfiguration();
+            TestDatabase.KeepClientConfiguration();
             AppDomain.CurrentDomain.SetData("IsOpenByWindow", ConfigHelper.GetConfigBool("IsOpenByWindow"));
             AppDomain.CurrentDomain.SetData("WindowButtonStyle", ConfigHelper.GetConfigString("WindowButtonStyle"));
             AppDomain.CurrentDomain.SetData("IsOpenCenter", ConfigHelper.GetConfigBool("IsOpenCenter"));
-        }
-
-        /// <summary>
-        /// Mono only: the first use of HttpRuntime (ConfigHelper's cache) replaces
-        /// ConfigurationManager's configuration system with System.Web's, which has no appSettings;
-        /// .NET Framework keeps it. Starts HttpRuntime and puts the client system back.
-        /// </summary>
-        private static void KeepClientConfiguration()
-        {
-            FieldInfo field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
-            if (field == null)
-            {
-                return;
-            }
-            object client = field.GetValue(null);
-            object started = HttpRuntime.Cache;
-            field.SetValue(null, client);
         }
     }
 }

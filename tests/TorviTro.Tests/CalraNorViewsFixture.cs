@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using CalraNor.Common.Database;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Views.Common;
-using CalraNor.Views.Items;
 using CalraNor.Views.Tables.Dao;
 using Xunit;
 
@@ -29,16 +27,6 @@ namespace TorviTro.Tests
         public CalraNorViewsFixture()
         {
             TestDatabase.Init();
-            // Under Mono the WPF assemblies are missing, so the first method naming DialogTools (the
-            // helpers' batch insert does, in an error branch) fails to compile; once the type has failed
-            // to load, such methods compile and run as long as that branch is not taken.
-            try
-            {
-                NameDialogTools();
-            }
-            catch (Exception)
-            {
-            }
             // The default rows carry DateTime.Now.ToString() into datetime columns: seed in the
             // program's own culture, whose date text the database reads.
             CultureInfo culture = CultureInfo.CurrentCulture;
@@ -77,12 +65,6 @@ namespace TorviTro.Tests
             ActionManage.Instance.SyncModule();
             ActionManage.Instance.SyncAction();
             DataBaseManage.Instance.Init();
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void NameDialogTools()
-        {
-            DialogTools.CloseCurrentDialog();
         }
 
         private static Dictionary<string, ParamBean> Menu(string name, string header, string parent)

@@ -66,14 +66,14 @@ namespace TorviTro.Tests
             Assert.False(userManage.ContainsKey("checked"));
             Assert.All((List<Dictionary<string, object>>)userManage["children"], leaf => Assert.True((bool)leaf["checked"]));
 
-            ServiceMenu.Instance.setSysRoleMenu("2", new List<Dictionary<string, ParamBean>> { Grant("2", "menu_id", MenuRowId("MenuUsers")) });
-            Assert.Empty(ServiceMenu.Instance.listSysRoleMenu(RoleIds("2")));
+            ServiceMenu.Instance.setSysRoleMenu("902", new List<Dictionary<string, ParamBean>> { Grant("902", "menu_id", MenuRowId("MenuUsers")) });
+            Assert.Empty(ServiceMenu.Instance.listSysRoleMenu(RoleIds("902")));
 
-            ServiceMenu.Instance.setSysRoleMenu("2", new List<Dictionary<string, ParamBean>>
+            ServiceMenu.Instance.setSysRoleMenu("902", new List<Dictionary<string, ParamBean>>
             {
-                Grant("2", "menu_id", MenuRowId("MenuUserManage")), Grant("2", "menu_id", MenuRowId("MenuUsers"))
+                Grant("902", "menu_id", MenuRowId("MenuUserManage")), Grant("902", "menu_id", MenuRowId("MenuUsers"))
             });
-            Assert.Equal(new[] { "MenuUserManage", "MenuUsers" }, ServiceMenu.Instance.listSysRoleMenu(RoleIds("2")).Select(m => m["menu_id"].ToString()));
+            Assert.Equal(new[] { "MenuUserManage", "MenuUsers" }, ServiceMenu.Instance.listSysRoleMenu(RoleIds("902")).Select(m => m["menu_id"].ToString()));
         }
 
         [Fact]
@@ -85,9 +85,9 @@ namespace TorviTro.Tests
             Assert.Equal(new[] { "RolesA101", "RolesA301" }, leaves.Select(l => l["id"].ToString()).OrderBy(c => c));
             Assert.All(leaves, leaf => Assert.True((bool)leaf["checked"]));
 
-            ServiceAction.Instance.setSysRoleAction("3", new List<Dictionary<string, ParamBean>> { Grant("3", "action_code", "RolesA301") });
-            ServiceAction.Instance.setSysRoleAction("3", new List<Dictionary<string, ParamBean>> { Grant("3", "action_code", "UsersA401") });
-            Assert.Equal(new[] { "UsersA401" }, DaoAction.Instance.listSysRoleActionCode(RoleIds("3")).Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()));
+            ServiceAction.Instance.setSysRoleAction("903", new List<Dictionary<string, ParamBean>> { Grant("903", "action_code", "RolesA301") });
+            ServiceAction.Instance.setSysRoleAction("903", new List<Dictionary<string, ParamBean>> { Grant("903", "action_code", "UsersA401") });
+            Assert.Equal(new[] { "UsersA401" }, DaoAction.Instance.listSysRoleActionCode(RoleIds("903")).Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()));
         }
 
         [Fact]
@@ -106,13 +106,13 @@ namespace TorviTro.Tests
         [Fact]
         public void MessageTypeGrantsAreReplacedThroughTheRoleTree()
         {
-            Dictionary<string, ParamBean> role = new Dictionary<string, ParamBean> { { "roleId", new ParamBean("4") } };
-            ServiceMessage.Instance.setSysRoleMessage("4", new List<Dictionary<string, ParamBean>> { Grant("4", "type_id", "1") });
+            Dictionary<string, ParamBean> role = new Dictionary<string, ParamBean> { { "roleId", new ParamBean("904") } };
+            ServiceMessage.Instance.setSysRoleMessage("904", new List<Dictionary<string, ParamBean>> { Grant("904", "type_id", "1") });
             Dictionary<string, object> type = ((List<Dictionary<string, object>>)ServiceMessage.Instance.listSysMessageRoleTreeInfo(role).Single()["children"]).Single();
             Assert.Equal("系统消息", type["text"].ToString());
             Assert.True((bool)type["checked"]);
 
-            ServiceMessage.Instance.setSysRoleMessage("4", null);
+            ServiceMessage.Instance.setSysRoleMessage("904", null);
             type = ((List<Dictionary<string, object>>)ServiceMessage.Instance.listSysMessageRoleTreeInfo(role).Single()["children"]).Single();
             Assert.False(type.ContainsKey("checked"));
         }

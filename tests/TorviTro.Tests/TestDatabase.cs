@@ -1,5 +1,11 @@
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Web;
+using System.Configuration;
 using CalraNor.Common.Database;
 using CalraNor.Heper.Database;
+using CalraNor.Views.Items;
 
 namespace TorviTro.Tests
 {
@@ -9,6 +15,44 @@ namespace TorviTro.Tests
     public static class TestDatabase
     {
         private static readonly object initLock = new object();
+
+        static TestDatabase()
+        {
+            KeepClientConfiguration();
+            // Under Mono the WPF assemblies are missing, so the first method naming DialogTools (the
+            // helpers' batch insert does, in an error branch) fails to compile; once the type has
+            // failed to load, such methods compile and run as long as that branch is not taken.
+            try
+            {
+                NameDialogTools();
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void NameDialogTools()
+        {
+            DialogTools.CloseCurrentDialog();
+        }
+
+        /// <summary>
+        /// Mono only: the first use of HttpRuntime (ConfigHelper's cache) replaces
+        /// ConfigurationManager's configuration system with System.Web's, which has no appSettings;
+        /// .NET Framework keeps it. Starts HttpRuntime and puts the client system back.
+        /// </summary>
+        public static void KeepClientConfiguration()
+        {
+            FieldInfo field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
+            if (field == null)
+            {
+                return;
+            }
+            object client = field.GetValue(null);
+            object started = HttpRuntime.Cache;
+            field.SetValue(null, client);
+        }
 
         public static void Init()
         {
