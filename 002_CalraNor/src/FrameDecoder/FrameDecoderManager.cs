@@ -7,8 +7,8 @@ using CalraNor.FrameServer;
 namespace CalraNor.FrameDecoder
 {
     /// <summary>
-    /// Base for decoder registries; the constructor stores the instance passed in as the static
-    /// instance, so the last one constructed wins.
+    /// Base for decoder registries; the constructor stores the instance passed in (or, when null,
+    /// the one being built) as the static instance, so the last one constructed wins.
     /// </summary>
     public abstract class FrameDecoderManager
     {
@@ -47,10 +47,10 @@ namespace CalraNor.FrameDecoder
         /// <summary>
         /// 构造函数
         /// </summary>
-        /// <param name="instance">实例</param>
+        /// <param name="instance">实例，为 null 时取正在构造的对象（子类构造时无法传 this）</param>
         public FrameDecoderManager(FrameDecoderManager instance)
         {
-            FrameDecoderManager.instance = instance;
+            FrameDecoderManager.instance = instance ?? this;
         }
         #endregion
 

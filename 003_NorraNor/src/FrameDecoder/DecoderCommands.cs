@@ -71,12 +71,12 @@ namespace NorraNor.FrameDecoder
         public const byte COMMAND_0X28_SUPPLY_STATUS = 0X28;
 
         /// <summary>
-        /// 异常停止原因 应答
+        /// 异常停止格口 回复
         /// </summary>
         public const byte COMMAND_0X29_STOP_STATUS = 0X29;
 
         /// <summary>
-        /// 异常停止格口 回复
+        /// 异常停止原因 应答
         /// </summary>
         public const byte COMMAND_0X30_EXCEPTION_STOP_STATUS = 0X30;
 

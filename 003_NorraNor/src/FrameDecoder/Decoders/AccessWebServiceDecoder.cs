@@ -1,3 +1,4 @@
+using CalraNor.Common;
 using CalraNor.Common.Log;
 using CalraNor.FrameDecoder;
 using CalraNor.FrameServer;
@@ -13,6 +14,12 @@ namespace NorraNor.FrameDecoder.Decoders
     {
         public const string NAME = "AccessWebService";
 
+        /// <summary>
+        /// appSettings 中目标地址的配置名，未配置时使用 DEFAULT_URL
+        /// </summary>
+        public const string URL_KEY = "AccessWebServiceUrl";
+        public const string DEFAULT_URL = "http://192.168.0.105:8680/";
+
         public string GetName()
         {
             return NAME;
@@ -26,7 +33,7 @@ namespace NorraNor.FrameDecoder.Decoders
         {
             try
             {
-                string url = "http://192.168.0.105:8680/";
+                string url = ConfigHelper.GetConfigString(URL_KEY) ?? DEFAULT_URL;
                 string type = "application/json";
                 // The body uses "=" between keys and values, so it is not valid JSON even though
                 // the content type says so.

@@ -7,7 +7,7 @@ namespace NorraNor.FrameDecoder.Decoders
 {
     /// <summary>
     /// <para>
-    /// 异常停止返回 0X29
+    /// 异常停止返回 0X30
     /// </para>
     /// </summary>
     class ExceptionStopDecoder : IDecoder

@@ -7,7 +7,7 @@ namespace NorraNor.FrameDecoder.Decoders
 {
     /// <summary>
     /// <para>
-    /// 异常停止格口返回 0X30
+    /// 异常停止格口返回 0X29
     /// </para>
     /// </summary>
     class StopStatusDecoder : IDecoder

@@ -31,7 +31,10 @@ namespace NorraNor.FrameDecoder.Manage
         /// </summary>
         private IDecoderContainer decoderContainer = new DefaultDecoderContainer();
 
-        private DecoderManage() : base(instance) { }
+        /// <summary>
+        /// The static is still null here, so null is passed and the base stores this object.
+        /// </summary>
+        private DecoderManage() : base(null) { }
 
         public override void InitDecoderContainer()
         {
@@ -66,6 +69,10 @@ namespace NorraNor.FrameDecoder.Manage
 
             decoder = new StopStatusDecoder();
             decoderKey = "StopStatus";
+            decoderContainer.AddDecoder(decoderKey, decoder);
+
+            decoder = new ExceptionStopDecoder();
+            decoderKey = "ExceptionStop";
             decoderContainer.AddDecoder(decoderKey, decoder);
 
         }
@@ -111,6 +118,10 @@ namespace NorraNor.FrameDecoder.Manage
 
                 case 0x29:                                                  //取料器状态报文
                     decoder = decoderContainer.GetDecoder("StopStatus");
+                    break;
+
+                case 0x30:                                                  //异常停止原因报文
+                    decoder = decoderContainer.GetDecoder("ExceptionStop");
                     break;
 
                 default:

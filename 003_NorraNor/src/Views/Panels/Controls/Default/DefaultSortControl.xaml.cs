@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using NorraNor.Protocol.Content;
 using NorraNor.Views.Common.MenageUtils;
 using CalraNor.Common.Log;
 using CalraNor.Views.Panels.Controls.ControlTool;

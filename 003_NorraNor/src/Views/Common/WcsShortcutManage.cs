@@ -17,9 +17,10 @@ namespace NorraNor.Views.Common
 {
     /// <summary>
     /// Singleton that owns the toolbar's status and navigation items and refreshes the two status
-    /// icons on every server time tick.
+    /// icons on every server time tick. A program's own ShortcutManage derives from it and adds
+    /// its items in InitItems and refreshes them in UpdateItemsStatus.
     /// </summary>
-    public class ShortcutManage
+    public class WcsShortcutManage
     {
         private PanelShortcut shortcut;
         private BitmapImage databaseImage_connect;
@@ -34,24 +35,24 @@ namespace NorraNor.Views.Common
         private Image ImageDataBaseStatus;      //数据库状态节点
 
         #region 构造方法
-        private static ShortcutManage instance;
+        private static WcsShortcutManage instance;
         /// <summary>
         /// Created on first access. The constructor is also public, and every instance built
         /// subscribes to the tick event again.
         /// </summary>
-        public static ShortcutManage Instance
+        public static WcsShortcutManage Instance
         {
             get
             {
                 if (instance == null)
                 {
-                    instance = new ShortcutManage();
+                    instance = new WcsShortcutManage();
                 }
                 return instance;
             }
         }
 
-        public ShortcutManage()
+        public WcsShortcutManage()
         {
             // Init runs before subscribing, so the toolbar items already exist when the first tick
             // arrives.
@@ -74,6 +75,21 @@ namespace NorraNor.Views.Common
             InitImage();
             shortcut = RenbeviaParams.Instance.AppMainWindow.GetShortcut();
             LoadItem();
+            InitItems();
+        }
+
+        /// <summary>
+        /// 子类添加自己的工具栏项（在基础项之后）
+        /// </summary>
+        public virtual void InitItems()
+        {
+        }
+
+        /// <summary>
+        /// 子类在每次时钟刷新时更新自己的工具栏项
+        /// </summary>
+        public virtual void UpdateItemsStatus()
+        {
         }
         private void InitImage() 
         {
@@ -111,6 +127,7 @@ namespace NorraNor.Views.Common
             }
             LoadServerStatus();
             LoadDatabaseStatus();
+            UpdateItemsStatus();
         }
 
         private void LoadServerStatus()
