@@ -27,11 +27,17 @@ namespace NorraNor.Bussiness
             {
                 if (panelCarStatus == null)
                 {
-                    // The panel is looked up again on every pass until it exists; until then
-                    // passes return early without taking a message.
-                    panelCarStatus = RenbeviaParams.Instance.AppMainWindow.GetWindowManage().GetControlByName("CarStatus") as PanelCarStatus;
+                    // The panel is looked up again on every pass until it exists. TaskManager starts
+                    // this task before the main window exists, so until the window and its
+                    // "CarStatus" panel are there each pass waits 500 ms without taking a message.
+                    MainControl mainWindow = RenbeviaParams.Instance.AppMainWindow;
+                    if (mainWindow != null)
+                    {
+                        panelCarStatus = mainWindow.GetWindowManage().GetControlByName("CarStatus") as PanelCarStatus;
+                    }
                     if (panelCarStatus == null)
                     {
+                        Thread.Sleep(500);
                         return;
                     }
                 }
