@@ -423,7 +423,7 @@ namespace NorraNor.Views.Common
                 stopButtonNumbers = strButton.Split(',');
                 return true;
             }
-            catch (InvalidCastException e)
+            catch (FormatException e)
             {
                 Logger.LogError("InitConfigParams", "Catch an exception:" + e.Message);
                 DialogTools.ShowPromptDialog("配置参数读取出错！");
