@@ -4,7 +4,6 @@ using CalraNor.Common.Utils;
 using CalraNor.FileInterface;
 using CalraNor.JsonClient;
 using CalraNor.Views.Common;
-using CalraNor.Views.Framework;
 using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Panels.Controls.ControlTool;
 using CalraNor.Views.Panels.Controls.DefaultControl;
