@@ -5,6 +5,7 @@ using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using CalraNor.Common;
 using CalraNor.Common.Bean;
@@ -24,8 +25,32 @@ using TorviTro.Views.TableControls.Basics.Dao;
 using TorviTro.Views.TableControls.Basics.Dao.Minovio;
 using Xunit;
 
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// .NET Framework 4.8 does not declare it; the compiler only needs the name.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace TorviTro.Tests
 {
+    internal static class TestsModule
+    {
+        /// <summary>
+        /// Keeps the test App.config readable before any test runs, whatever test comes first
+        /// (TestDatabase.KeepClientConfiguration must run before ConfigHelper's first use).
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Init()
+        {
+            TestDatabase.KeepClientConfiguration();
+        }
+    }
+
     /// <summary>
     /// The program's jobs that run without WPF: the table screens' queries through their DAOs (called
     /// through IDaoBaseClass, as DataTableManage calls them), start-up and the picture lookup's FTP part.
@@ -265,7 +290,10 @@ namespace TorviTro.Tests
             links.DeleteDataInfoByCondition(Row(DaoLink.COLUMN_LINK_KEY, "tt-start"), null, null, null, null);
             links.AddNewDataInfo(Row(DaoLink.COLUMN_LINK_KEY, "tt-start", DaoLink.COLUMN_LINK_IP, "127.0.0.1",
                 DaoLink.COLUMN_LINK_PORT, port.ToString(), DaoLink.COLUMN_IS_SERVER, ConstManage.CONST_VALUE_LINK_TYPE_CLIENT,
-                DaoLink.COLUMN_IS_VALID, ConstManage.CONST_VALUE_STATUS_VALID, DaoLink.COLUMN_CONN_ALWAYS, ConstManage.CONST_VALUE_CONN_ALWAYS_YES));
+                DaoLink.COLUMN_IS_VALID, ConstManage.CONST_VALUE_STATUS_VALID, DaoLink.COLUMN_CONN_ALWAYS, ConstManage.CONST_VALUE_CONN_ALWAYS_NO));
+            // Adding a link (连接列表) opens it at once; start-up then opens the links of the table anew.
+            Assert.True(CalraNorCoreTests.WaitFor(peer.Pending));
+            TcpClient added = peer.AcceptTcpClient();
             // A frame server's tasks keep their names until their loop ends after a shutdown.
             Func<bool> serverTasksEnded = () => !ServiceManager.Instance.IsTaskRunning(CmdSingleThreadHandler.TASK_NAME)
                 && !ServiceManager.Instance.IsTaskRunning(FrameServerRunTask.TASK_NAME + "-" + RenbeviaWcsInit.SorterServer.ServerPort);
@@ -273,8 +301,11 @@ namespace TorviTro.Tests
             {
                 RenbeviaWcsInit.SorterServer.ReadConfiguration();
                 Assert.True(CalraNorCoreTests.WaitFor(serverTasksEnded) || CalraNorCoreTests.WaitFor(serverTasksEnded));
-                RenbeviaWcsInit.Instance.Init();
-                Assert.Equal("127.0.0.1", RenbeviaWcsInit.SorterServer.ServerHost);
+                // Under Mono the frame decoders holding a PanelCarStatus (WPF) can't load: Init stops at
+                // DecoderManage.Init, after the frame server, the database and the JSON links are up.
+                Exception stopped = Record.Exception(() => RenbeviaWcsInit.Instance.Init());
+                Assert.True(stopped == null || stopped is TypeLoadException, "" + stopped);
+                Assert.Equal(Setting("SorterServerLocalPort"), RenbeviaWcsInit.SorterServer.ServerPort.ToString());
                 Assert.True(CalraNorCoreTests.WaitFor(peer.Pending));
                 using (TcpClient plc = CalraNorCoreTests.Connect(RenbeviaWcsInit.SorterServer.ServerHost, RenbeviaWcsInit.SorterServer.ServerPort))
                 using (TcpClient accepted = peer.AcceptTcpClient())
@@ -295,7 +326,14 @@ namespace TorviTro.Tests
             finally
             {
                 RenbeviaWcsInit.Instance.ShutDown();
+                // The program builds this server once; later tests build it again, so its handlers
+                // are unhooked to be hooked once more, not twice.
+                foreach (string name in new[] { "NewSessionConnected", "SessionClosed", "NewRequestReceived" })
+                {
+                    typeof(FrameSorterServer).BaseType.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(RenbeviaWcsInit.SorterServer, null);
+                }
                 links.DeleteDataInfoByCondition(Row(DaoLink.COLUMN_LINK_KEY, "tt-start"), null, null, null, null);
+                added.Close();
                 peer.Stop();
             }
             Assert.Empty(JsonSocketFactory.Instance.GetClients());
