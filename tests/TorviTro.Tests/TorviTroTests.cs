@@ -280,6 +280,16 @@ namespace TorviTro.Tests
         }
 
         [Fact]
+        public void SorterStatusGivesTheHomePageItsModeRow()
+        {
+            // 分拣模式设置 reads row 0 of tt_sorter_status (the schema's row until the sort server changes it).
+            TestDatabase.Init();
+            DataTable status = DaoSorterStatus.Instance.GetAllData();
+            Assert.Equal("JT", status.Rows[0][DaoSorterStatus.COLUMN_CURRENT_MODE].ToString());
+            Assert.Equal("arrival", status.Rows[0][DaoSorterStatus.COLUMN_SORT_MODE].ToString());
+        }
+
+        [Fact]
         public void StartUpBringsUpTheFrameServerDatabaseAndJsonLinksThenShutsDown()
         {
             TestDatabase.Init();
