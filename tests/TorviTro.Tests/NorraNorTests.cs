@@ -33,6 +33,7 @@ namespace TorviTro.Tests
 
         static NorraNorTests()
         {
+            TestDatabase.Init();
             IDecoderContainer container = (IDecoderContainer)typeof(DecoderManage)
                 .GetField("decoderContainer", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(DecoderManage.Instance);
