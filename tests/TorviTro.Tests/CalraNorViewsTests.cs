@@ -12,7 +12,8 @@ namespace TorviTro.Tests
 {
     /// <summary>
     /// The data jobs behind the admin screens (users, roles and their menu, action and message grants),
-    /// run on the tables the fixture's first start seeded.
+    /// run on the tables the fixture's first start seeded. Role and user ids from 9000 up stay clear of
+    /// the rows other tests add.
     /// </summary>
     [Collection("CalraNorViews")]
     public class CalraNorViewsTests
@@ -66,14 +67,14 @@ namespace TorviTro.Tests
             Assert.False(userManage.ContainsKey("checked"));
             Assert.All((List<Dictionary<string, object>>)userManage["children"], leaf => Assert.True((bool)leaf["checked"]));
 
-            ServiceMenu.Instance.setSysRoleMenu("2", new List<Dictionary<string, ParamBean>> { Grant("2", "menu_id", MenuRowId("MenuUsers")) });
-            Assert.Empty(ServiceMenu.Instance.listSysRoleMenu(RoleIds("2")));
+            ServiceMenu.Instance.setSysRoleMenu("9002", new List<Dictionary<string, ParamBean>> { Grant("9002", "menu_id", MenuRowId("MenuUsers")) });
+            Assert.Empty(ServiceMenu.Instance.listSysRoleMenu(RoleIds("9002")));
 
-            ServiceMenu.Instance.setSysRoleMenu("2", new List<Dictionary<string, ParamBean>>
+            ServiceMenu.Instance.setSysRoleMenu("9002", new List<Dictionary<string, ParamBean>>
             {
-                Grant("2", "menu_id", MenuRowId("MenuUserManage")), Grant("2", "menu_id", MenuRowId("MenuUsers"))
+                Grant("9002", "menu_id", MenuRowId("MenuUserManage")), Grant("9002", "menu_id", MenuRowId("MenuUsers"))
             });
-            Assert.Equal(new[] { "MenuUserManage", "MenuUsers" }, ServiceMenu.Instance.listSysRoleMenu(RoleIds("2")).Select(m => m["menu_id"].ToString()));
+            Assert.Equal(new[] { "MenuUserManage", "MenuUsers" }, ServiceMenu.Instance.listSysRoleMenu(RoleIds("9002")).Select(m => m["menu_id"].ToString()));
         }
 
         [Fact]
@@ -85,20 +86,20 @@ namespace TorviTro.Tests
             Assert.Equal(new[] { "RolesA101", "RolesA301" }, leaves.Select(l => l["id"].ToString()).OrderBy(c => c));
             Assert.All(leaves, leaf => Assert.True((bool)leaf["checked"]));
 
-            ServiceAction.Instance.setSysRoleAction("3", new List<Dictionary<string, ParamBean>> { Grant("3", "action_code", "RolesA301") });
-            ServiceAction.Instance.setSysRoleAction("3", new List<Dictionary<string, ParamBean>> { Grant("3", "action_code", "UsersA401") });
-            Assert.Equal(new[] { "UsersA401" }, DaoAction.Instance.listSysRoleActionCode(RoleIds("3")).Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()));
+            ServiceAction.Instance.setSysRoleAction("9003", new List<Dictionary<string, ParamBean>> { Grant("9003", "action_code", "RolesA301") });
+            ServiceAction.Instance.setSysRoleAction("9003", new List<Dictionary<string, ParamBean>> { Grant("9003", "action_code", "UsersA401") });
+            Assert.Equal(new[] { "UsersA401" }, DaoAction.Instance.listSysRoleActionCode(RoleIds("9003")).Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()));
         }
 
         [Fact]
         public void UserRolesAreReplacedAndCountedPerRole()
         {
-            Dictionary<string, ParamBean> user = new Dictionary<string, ParamBean> { { "userId", new ParamBean("77") } };
-            ServiceUser.Instance.setSysRoleUser("77", new List<Dictionary<string, ParamBean>> { Grant("1", "user_id", "77") });
+            Dictionary<string, ParamBean> user = new Dictionary<string, ParamBean> { { "userId", new ParamBean("9077") } };
+            ServiceUser.Instance.setSysRoleUser("9077", new List<Dictionary<string, ParamBean>> { Grant("1", "user_id", "9077") });
             DataRow role = DaoRole.Instance.listSysUserRole(user).Rows.Cast<DataRow>().Single(r => r["role_id"].ToString() == "1");
             Assert.Equal(1L, (long)role["user_count"]);
 
-            ServiceUser.Instance.setSysRoleUser("77", null);
+            ServiceUser.Instance.setSysRoleUser("9077", null);
             role = DaoRole.Instance.listSysUserRole(user).Rows.Cast<DataRow>().Single(r => r["role_id"].ToString() == "1");
             Assert.Equal(0L, (long)role["user_count"]);
         }
@@ -106,13 +107,13 @@ namespace TorviTro.Tests
         [Fact]
         public void MessageTypeGrantsAreReplacedThroughTheRoleTree()
         {
-            Dictionary<string, ParamBean> role = new Dictionary<string, ParamBean> { { "roleId", new ParamBean("4") } };
-            ServiceMessage.Instance.setSysRoleMessage("4", new List<Dictionary<string, ParamBean>> { Grant("4", "type_id", "1") });
+            Dictionary<string, ParamBean> role = new Dictionary<string, ParamBean> { { "roleId", new ParamBean("9004") } };
+            ServiceMessage.Instance.setSysRoleMessage("9004", new List<Dictionary<string, ParamBean>> { Grant("9004", "type_id", "1") });
             Dictionary<string, object> type = ((List<Dictionary<string, object>>)ServiceMessage.Instance.listSysMessageRoleTreeInfo(role).Single()["children"]).Single();
             Assert.Equal("系统消息", type["text"].ToString());
             Assert.True((bool)type["checked"]);
 
-            ServiceMessage.Instance.setSysRoleMessage("4", null);
+            ServiceMessage.Instance.setSysRoleMessage("9004", null);
             type = ((List<Dictionary<string, object>>)ServiceMessage.Instance.listSysMessageRoleTreeInfo(role).Single()["children"]).Single();
             Assert.False(type.ContainsKey("checked"));
         }
