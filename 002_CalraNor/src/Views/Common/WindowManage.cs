@@ -67,7 +67,10 @@ namespace CalraNor.Views.Common
                 "UserInfo",
                 "UserPassword",
                 "LinkManage",
-                "MainHome"
+                "MainHome",
+                // registered once at start (control centre) or held by the decoders (car status)
+                "SortControl",
+                "CarStatus"
             };
             // The keys are copied to an array first because removing entries while enumerating the
             // dictionary's own key collection throws.
