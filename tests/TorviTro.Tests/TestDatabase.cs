@@ -7,8 +7,32 @@ using CalraNor.Common.Database;
 using CalraNor.Heper.Database;
 using CalraNor.Views.Items;
 
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// .NET Framework 4.8 does not declare it; the compiler only needs the name.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace TorviTro.Tests
 {
+    internal static class TestsModule
+    {
+        /// <summary>
+        /// Keeps the test App.config readable before any test runs, whatever test comes first
+        /// (TestDatabase's set-up must run before ConfigHelper's first use).
+        /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Init()
+        {
+            TestDatabase.Init();
+        }
+    }
+
     /// <summary>
     /// Brings up the program's database layer once from the test App.config, as start-up does.
     /// </summary>

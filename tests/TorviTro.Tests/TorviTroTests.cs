@@ -25,32 +25,8 @@ using TorviTro.Views.TableControls.Basics.Dao;
 using TorviTro.Views.TableControls.Basics.Dao.Minovio;
 using Xunit;
 
-namespace System.Runtime.CompilerServices
-{
-    /// <summary>
-    /// .NET Framework 4.8 does not declare it; the compiler only needs the name.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
-    internal sealed class ModuleInitializerAttribute : Attribute
-    {
-    }
-}
-
 namespace TorviTro.Tests
 {
-    internal static class TestsModule
-    {
-        /// <summary>
-        /// Keeps the test App.config readable before any test runs, whatever test comes first
-        /// (TestDatabase.KeepClientConfiguration must run before ConfigHelper's first use).
-        /// </summary>
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Init()
-        {
-            TestDatabase.KeepClientConfiguration();
-        }
-    }
-
     /// <summary>
     /// The program's jobs that run without WPF: the table screens' queries through their DAOs (called
     /// through IDaoBaseClass, as DataTableManage calls them), start-up and the picture lookup's FTP part.
