@@ -107,10 +107,11 @@ namespace CalraNor.JsonClient
             }
         }
         /// <summary>
-        /// This only disconnects a live connection. The tick subscription stays in place.
+        /// Stops the reconnects on the tick and disconnects a live connection.
         /// </summary>
         public void ShutDown()
         {
+            ServerTimeTickManager.Instance.OnServerTimeTickEvent -= ServerTimeTickHandler;
             if (!this.IsConnected())
             {
                 return;
