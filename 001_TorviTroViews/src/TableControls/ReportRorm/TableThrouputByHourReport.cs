@@ -1,6 +1,7 @@
 using TorviTro.Views.TableControls.ReportRorm.Dao;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Panels.Chart;
+using ChartUtil = CalraNor.Views.Panels.Chart.ChartUtil;
 using CalraNor.Views.Panels.Controls;
 using CalraNor.Views.Panels.Controls.ControlTool;
 using CalraNor.Views.Tables;
@@ -11,6 +12,9 @@ using System.Windows.Forms.DataVisualization.Charting;
 
 namespace TorviTro.Views.TableControls.ReportRorm
 {
+    // Common.Types.ColumnType below names the framework's column types
+    using Common = CalraNor.Views.Common;
+
     /// <summary>
     /// 吞吐量报表
     /// </summary>

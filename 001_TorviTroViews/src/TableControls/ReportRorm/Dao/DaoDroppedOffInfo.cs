@@ -2,7 +2,6 @@ using CalraNor.Common.Database;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
 using CalraNor.Heper.Database.Bean;
-using CalraNor.Heper.LogHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;

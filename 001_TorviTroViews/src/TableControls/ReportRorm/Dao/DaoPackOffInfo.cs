@@ -3,11 +3,9 @@ using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
 using CalraNor.Heper.Database;
 using CalraNor.Heper.Database.Bean;
-using CalraNor.Heper.LogHelper;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using static CalraNor.Heper.Database.MySQLHelper;
 
 namespace TorviTro.Views.TableControls.ReportRorm.Dao
 {

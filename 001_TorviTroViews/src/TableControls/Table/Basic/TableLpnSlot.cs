@@ -1,7 +1,8 @@
-using CalraNor.Views.Panels.ControlTool;
-using CalraNor.Views.Panels.Controls.Table;
-using CalraNor.Views.Panels.Controls.Table.Bean;
-using CalraNor.Views.Tables.Table.Base;
+using CalraNor.Views.Panels.Controls.ControlTool;
+using CalraNor.Views.Panels.Controls;
+using CalraNor.Views.Common.Types;
+using CalraNor.Views.Eargs;
+using CalraNor.Views.Tables;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
@@ -39,23 +40,23 @@ namespace TorviTro.Views.TableControls.Table.Basic
             // a duplicate.
             _fields = new Dictionary<string, TableParams>();
 
-            _fields.Add("id", new TableParams("id", "ID", false, true, false, false, true, 1, ColumnType.NONE));
-            _fields.Add("lpn", new TableParams("lpn", "订单号", true, true, false, false, false, 2, ColumnType.NONE));
-            _fields.Add("slot", new TableParams("slot", "格口号", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("status", new TableParams("status", "状态", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("mode", new TableParams("mode", "模式", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("lpnQty", new TableParams("lpnQty", "订单数量", false, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("actQty", new TableParams("actQty", "实际数量", false, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("wayBill", new TableParams("wayBill", "运单", true, true, false, false, false, 2, ColumnType.NONE));
-            _fields.Add("dwsSlot", new TableParams("dwsSlot", "DWS格口", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("deliverName", new TableParams("deliverName", "交付方", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("lpnWeight", new TableParams("lpnWeight", "订单重量", false, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("diffAllowed", new TableParams("diffAllowed", "允许差异", false, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("lpnCheckTime", new TableParams("lpnCheckTime", "订单检查时间", false, true, false, false, false, 2, ColumnType.DATE_TIME));
-            _fields.Add("beginTime", new TableParams("beginTime", "开始时间", true, true, false, false, false, 2, ColumnType.DATE_TIME));
-            // recordDate is the only column here that passes false as the fourth argument; every
+            _fields.Add("id", new TableParams("id", "ID", true, false, false, true, 1, ColumnType.NONE));
+            _fields.Add("lpn", new TableParams("lpn", "订单号", false, true, false, true, 2, ColumnType.NONE));
+            _fields.Add("slot", new TableParams("slot", "格口号", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("status", new TableParams("status", "状态", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("mode", new TableParams("mode", "模式", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("lpnQty", new TableParams("lpnQty", "订单数量", false, false, false, true, 1, ColumnType.NONE));
+            _fields.Add("actQty", new TableParams("actQty", "实际数量", false, false, false, true, 1, ColumnType.NONE));
+            _fields.Add("wayBill", new TableParams("wayBill", "运单", false, true, false, true, 2, ColumnType.NONE));
+            _fields.Add("dwsSlot", new TableParams("dwsSlot", "DWS格口", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("deliverName", new TableParams("deliverName", "交付方", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("lpnWeight", new TableParams("lpnWeight", "订单重量", false, false, false, true, 1, ColumnType.NONE));
+            _fields.Add("diffAllowed", new TableParams("diffAllowed", "允许差异", false, false, false, true, 1, ColumnType.NONE));
+            _fields.Add("lpnCheckTime", new TableParams("lpnCheckTime", "订单检查时间", false, false, false, true, 2, ColumnType.DATE_TIME));
+            _fields.Add("beginTime", new TableParams("beginTime", "开始时间", false, true, false, true, 2, ColumnType.DATE_TIME));
+            // recordDate is the only column here that passes false for column visibility; every
             // other column passes true.
-            _fields.Add("recordDate", new TableParams("recordDate", "记录时间", false, false, false, false, false, 2, ColumnType.DATE_TIME));
+            _fields.Add("recordDate", new TableParams("recordDate", "记录时间", false, false, false, false, 2, ColumnType.DATE_TIME));
             _control = new PanelControl();
             // The map is filled before this call so the control is initialised with every column
             // and with the matching DAO singleton.

@@ -1,7 +1,8 @@
-using CalraNor.Views.Panels.ControlTool;
-using CalraNor.Views.Panels.Controls.Table;
-using CalraNor.Views.Panels.Controls.Table.Bean;
-using CalraNor.Views.Tables.Table.Base;
+using CalraNor.Views.Panels.Controls.ControlTool;
+using CalraNor.Views.Panels.Controls;
+using CalraNor.Views.Common.Types;
+using CalraNor.Views.Eargs;
+using CalraNor.Views.Tables;
 using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
@@ -38,13 +39,13 @@ namespace TorviTro.Views.TableControls.Table.Basic
             // the field name passed as the first argument.
             _fields = new Dictionary<string, TableParams>();
 
-            _fields.Add("id", new TableParams("id", "ID", false, true, false, false, true, 1, ColumnType.NONE));
-            _fields.Add("skuBarcode", new TableParams("skuBarcode", "条码", true, true, false, false, false, 2, ColumnType.NONE));
-            _fields.Add("platId", new TableParams("platId", "供件ID", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("carId", new TableParams("carId", "托盘号", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("workerNo", new TableParams("workerNo", "工号", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("platMode", new TableParams("platMode", "供件模式", true, true, false, false, false, 1, ColumnType.NONE));
-            _fields.Add("recordDate", new TableParams("recordDate", "记录时间", true, true, false, false, false, 2, ColumnType.DATE_TIME));
+            _fields.Add("id", new TableParams("id", "ID", true, false, false, true, 1, ColumnType.NONE));
+            _fields.Add("skuBarcode", new TableParams("skuBarcode", "条码", false, true, false, true, 2, ColumnType.NONE));
+            _fields.Add("platId", new TableParams("platId", "供件ID", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("carId", new TableParams("carId", "托盘号", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("workerNo", new TableParams("workerNo", "工号", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("platMode", new TableParams("platMode", "供件模式", false, true, false, true, 1, ColumnType.NONE));
+            _fields.Add("recordDate", new TableParams("recordDate", "记录时间", false, true, false, true, 2, ColumnType.DATE_TIME));
             _control = new PanelControl();
             // Filled before this call so the control is initialised with every column and with the
             // induction DAO.

@@ -52,6 +52,13 @@ namespace CalraNor.Views.Common.Types
         TYPE_TIME,
         TYPE_ACTIONS,
         TYPE_LIST,
-        TYPE_LINK
+        TYPE_LINK,
+
+        // 其他版本的表格使用的名称, 指向上面的成员
+        NONE = TYPE_TEXT_BOX,
+        _STRING = TYPE_TEXT_BOX,
+        DATE_TIME = TYPE_TIME,
+        _DATE = TYPE_TIME,
+        ENUM = TYPE_LIST
     }
 }

@@ -2,8 +2,6 @@ using CalraNor.Common.Database.Bean;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Best
@@ -11,7 +9,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Best
     /// <summary>
     /// 月台条码下车
     /// </summary>
-    class DaoBestPacketOff : DaoBaseClass
+    class DaoBestPacketOff : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 月台条码下车对象数据表

@@ -6,7 +6,6 @@ using CalraNor.Common.Database.Dao;
 using CalraNor.Common.Log;
 using CalraNor.Heper.Database;
 using CalraNor.Heper.Database.Bean;
-using CalraNor.Heper.Database.Constants;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 {

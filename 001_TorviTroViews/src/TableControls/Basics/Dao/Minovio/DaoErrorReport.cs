@@ -9,7 +9,6 @@ using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
 using CalraNor.Common.Log;
 using CalraNor.Heper.Database.Bean;
-using NorraNor.Models;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 {

@@ -2,8 +2,6 @@ using CalraNor.Common.Database.Bean;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
@@ -11,7 +9,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 清集包记录
     /// </summary>
-    class DaoMinovioClearSlot : DaoBaseClass
+    class DaoMinovioClearSlot : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 清集包记录对象数据表

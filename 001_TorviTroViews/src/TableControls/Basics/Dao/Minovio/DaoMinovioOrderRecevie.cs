@@ -9,7 +9,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// Data access for order records in tt_jt_order_recevie. It only declares the table, its column
     /// names and the date column; it adds no query methods of its own.
     /// </summary>
-    class DaoMinovioOrderRecevie : DaoBaseClass
+    class DaoMinovioOrderRecevie : DaoBaseClass, IDaoBaseClass
     {
         #region 常量                                                                                                                 
         // 面单对象数据表            

@@ -1,9 +1,5 @@
 using TorviTro.Views.TableControls.Basics.Dao.Zenlalin;
 using CalraNor.Common.Database.Dao;
-using CalraNor.Common.PrintLog;
-using CalraNor.Common.Util;
-using CalraNor.Properties;
-using CalraNor.Views.Common.Msg;
 using CalraNor.Views.Common.Types;
 using CalraNor.Views.Eargs;
 using CalraNor.Views.Panels.Controls;
