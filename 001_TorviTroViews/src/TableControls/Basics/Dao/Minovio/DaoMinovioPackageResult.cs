@@ -1,17 +1,15 @@
-using TorviTro.Views.TableControls.Table;
 using CalraNor.Common.Database.Bean;
 using System;
 using System.Collections.Generic;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.General;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 {
     /// <summary>
     /// 集包记录数据访问
     /// </summary>
-    class DaoMinovioPackageResult : DaoBaseClass
+    class DaoMinovioPackageResult : DaoBaseClass, IDaoBaseClass
     {
 
         #region 常量
@@ -78,6 +76,9 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
         }
         public string GetStatisticsData(Dictionary<string,ParamBean> maps, string keywords)
         {
+            // 重量合计 of the rows the page's filter selects.
+            System.Data.DataTable sum = dbHelper.GetAllData(GetDataBaseName(), "SUM(" + COLUMN_WEIGHT + ")", maps, null, false, null, null, null, null);
+            weightCount = (sum == null || sum.Rows.Count < 1 || sum.Rows[0][0] == DBNull.Value) ? 0.0 : Convert.ToDouble(sum.Rows[0][0]);
             // Zero is read as failure, so a true total of 0 also shows the failure text.
             if (weightCount == 0.0)
             {

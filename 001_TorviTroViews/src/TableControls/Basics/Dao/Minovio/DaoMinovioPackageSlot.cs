@@ -2,8 +2,6 @@ using CalraNor.Common.Database.Bean;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
@@ -11,7 +9,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 集包口关闭记录
     /// </summary>
-    class DaoMinovioPackageSlot : DaoBaseClass
+    class DaoMinovioPackageSlot : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 集包口关闭记录对象数据表

@@ -2,8 +2,6 @@ using CalraNor.Common.Database.Bean;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
@@ -11,7 +9,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 月台条码下车
     /// </summary>
-    class DaoMinovioPacketOff : DaoBaseClass
+    class DaoMinovioPacketOff : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 月台条码下车对象数据表

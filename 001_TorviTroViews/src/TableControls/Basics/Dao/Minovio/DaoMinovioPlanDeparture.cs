@@ -2,8 +2,6 @@ using CalraNor.Common.Database.Bean;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
@@ -11,7 +9,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 计划终止口
     /// </summary>
-    class DaoMinovioPlanDeparture : DaoBaseClass
+    class DaoMinovioPlanDeparture : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 计划终止口对象数据表

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using CalraNor.Common.Database.Dao;
 using System.Windows.Controls;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
 using CalraNor.Heper.Database.Bean;
 
 namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
@@ -13,7 +11,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// <summary>
     /// 月台装车效率
     /// </summary>
-    class DaoMinovioPlatEffiency : DaoBaseClass
+    class DaoMinovioPlatEffiency : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 月台装车效率对象数据表
@@ -91,8 +89,8 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
             // today's recordDate rows are counted.
             if (maps == null)
             {
-                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + "00:00:00";
-                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + "23:59:059";
+                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00";
+                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59";
                 allColumns = " recordDate>='" + beginTime + "' and recordDate<='" + endTime + "'";
             }
             else
@@ -142,8 +140,8 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
             // Same default as GetCountByCondition: with no filters, only today's rows are used.
             if (maps == null)
             {
-                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + "00:00:00";
-                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + "23:59:059";
+                var beginTime = DateTime.Now.ToString("yyyy-MM-dd") + " 00:00:00";
+                var endTime = DateTime.Now.ToString("yyyy-MM-dd") + " 23:59:59";
                 allColumns = " recordDate>='" + beginTime + "' and recordDate<='" + endTime + "'";
             };
           
@@ -175,9 +173,10 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
             + "sum((CASE HOUR(recordDate) WHEN '22'  THEN 1 ELSE 0  END)) AS 22点,"
             + "sum((CASE HOUR(recordDate) WHEN '23'  THEN 1 ELSE 0  END)) AS 23点," 
             + "count(recordDate) AS 总计";
-            // Any group passed in is replaced. Platforms are grouped by platId as an unsigned
-            // integer, and ROLLUP appends the 合计 total row.
-            group = "cast(platId as UNSIGNED INTEGER) WITH ROLLUP";
+            // Any group passed in is replaced. Platforms are grouped by platId (as the count is),
+            // and ROLLUP appends the total row; only a platId group gives it a null platId, so
+            // IFNULL can label it 合计.
+            group = "platId WITH ROLLUP";
             var list = dbHelper.GetDataPage(DATABASE_TABLE_NAME, pageSize, currentPage, count, findColumns, maps, GetKeywordsColumn(), keyword, allColumns, false, null, group,null,ignoreKeys);
 
             return list;

@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Collections.Generic;
 using CalraNor.Common.Database.Dao;
 using System.Windows;
-using CalraNor.Common.Heper;
-using CalraNor.Util;
-using CalraNor.Heper.Hardware.Plc.Bean;
 using CalraNor.Heper.Database.Bean;
 using System.Collections;
 
@@ -17,7 +14,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
     /// Scan records from tt_jt_scanned_info. Pages are returned with an added reason column, looked
     /// up from each row's ErrorCode.
     /// </summary>
-    class DaoMinovioScannedInfo : DaoBaseClass
+    class DaoMinovioScannedInfo : DaoBaseClass, IDaoBaseClass
     {
         #region 常量
         // 分拣信息对象数据表
