@@ -69,6 +69,13 @@ namespace CalraNor.Views.Common.Types
         BUTTON = TYPE_ACTIONS,
         BUTTONS = TYPE_ACTIONS,
         CommandStrNoParam = TYPE_ACTIONS,
-        ACTION_COLUMN = TYPE_ACTIONS
+        ACTION_COLUMN = TYPE_ACTIONS,
+
+        // 其他版本的表格使用的名称, 指向上面的成员
+        NONE = TYPE_TEXT_BOX,
+        _STRING = TYPE_TEXT_BOX,
+        DATE_TIME = TYPE_TIME,
+        _DATE = TYPE_TIME,
+        ENUM = TYPE_LIST
     }
 }
