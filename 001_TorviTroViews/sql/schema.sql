@@ -59,7 +59,7 @@ CREATE TABLE IF NOT EXISTS tt_jt_packet_off (
 -- 上件记录 / 供件效率
 CREATE TABLE IF NOT EXISTS tt_jt_packet_on (
   id INT NOT NULL AUTO_INCREMENT,
-  platId VARCHAR(16) NULL,
+  platId INT NULL,
   carId VARCHAR(16) NULL,
   barcode VARCHAR(64) NULL,
   platMode VARCHAR(32) NULL,
