@@ -157,8 +157,10 @@ namespace TorviTro.Tests
             try
             {
                 List<string> received = new List<string>();
-                JsonContentClient client = JsonSocketFactory.Instance.CreateClient("core-test", "127.0.0.1", port, "1008000");
-                client.OnJsonMessageEvent += (sender, e) => { lock (received) { received.Add(e.Message); } };
+                JsonContentClient client = null;
+                // as the live-message panels subscribe: for every link, also one created later
+                JsonSocketFactory.Instance.AddHandler((sender, e) => { if (sender == client) lock (received) { received.Add(e.Message); } });
+                client = JsonSocketFactory.Instance.CreateClient("core-test", "127.0.0.1", port, "1008000");
                 using (TcpClient accepted = peer.AcceptTcpClient())
                 {
                     NetworkStream stream = accepted.GetStream();

@@ -34,6 +34,10 @@ namespace CalraNor.JsonClient
         /// </summary>
         private Dictionary<string, JsonContentClient> clients = null;
         private Dictionary<string, List<EventHandler<EargsJsonMessage>>> jsonMessageEvents = null;
+        /// <summary>
+        /// Handlers added for every link: attached to links created later too.
+        /// </summary>
+        private List<EventHandler<EargsJsonMessage>> allClientsEvents = new List<EventHandler<EargsJsonMessage>>();
 
         private JsonSocketFactory()
         {
@@ -59,6 +63,13 @@ namespace CalraNor.JsonClient
             if (jsonMessageEvents.ContainsKey(key))
             {
                 foreach (EventHandler<EargsJsonMessage> handler in jsonMessageEvents[key])
+                {
+                    client.OnJsonMessageEvent += handler;
+                }
+            }
+            foreach (EventHandler<EargsJsonMessage> handler in allClientsEvents)
+            {
+                if (!jsonMessageEvents.ContainsKey(key) || !jsonMessageEvents[key].Contains(handler))
                 {
                     client.OnJsonMessageEvent += handler;
                 }
@@ -155,6 +166,7 @@ namespace CalraNor.JsonClient
         /// <param name="handler"></param>
         public void AddHandler(EventHandler<EargsJsonMessage> handler)
         {
+            allClientsEvents.Add(handler);
             foreach (String key in clients.Keys)
             {
                 this.AddJsonEventToMap(key, handler);

@@ -20,15 +20,18 @@ namespace CalraNor.Common.Utils
             client = new TcpClient();
             client.Connect(ip, port);
             stream = client.GetStream();
+        }
+
+        /// <summary>
+        /// 设置显示回复的面板，并开始读取回复（之前到达的回复留在连接中，不会丢失）
+        /// </summary>
+        public void SetOperator(PanelOperater operater)
+        {
+            this.operater = operater;
 
             Thread reader = new Thread(ReadReplies);
             reader.IsBackground = true;
             reader.Start();
-        }
-
-        public void SetOperator(PanelOperater operater)
-        {
-            this.operater = operater;
         }
 
         /// <summary>

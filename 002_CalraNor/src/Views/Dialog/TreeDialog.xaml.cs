@@ -112,7 +112,8 @@ namespace CalraNor.Views.Dialog
         }
 
         /// <summary>
-        /// 返回勾选的叶子节点id, 以及含有勾选叶子的上级节点id (菜单要有上级才能显示), 不重复
+        /// 返回勾选的叶子节点id, 以及含有勾选叶子的上级节点id (菜单要有上级才能显示), 不重复;
+        /// 分组与根节点的占位id "0" (操作、消息树) 不返回
         /// </summary>
         public string[] GetAllCheckIds()
         {
@@ -126,7 +127,7 @@ namespace CalraNor.Views.Dialog
 
         private void CollectIds(TreeNode node, List<string> ids)
         {
-            if (node.Box.IsChecked != false && !ids.Contains(node.Id))
+            if (node.Box.IsChecked != false && node.Id != "0" && !ids.Contains(node.Id))
             {
                 ids.Add(node.Id);
             }
