@@ -24,11 +24,6 @@ namespace TorviTro.Tests
 {
     public class CalraNorCoreTests
     {
-        public CalraNorCoreTests()
-        {
-            TestDatabase.Init();
-        }
-
         [Fact]
         public void DatabaseSectionCredentialsAreTheEncryptedOnesAndConnect()
         {
@@ -86,9 +81,9 @@ namespace TorviTro.Tests
             public readonly List<byte[]> Bodies = new List<byte[]>();
 
             /// <summary>
-            /// The registry keeps the instance its constructor is given.
+            /// Given null, the registry keeps the instance being built.
             /// </summary>
-            public RecordingDecoders(FrameDecoderManager registered) : base(registered)
+            public RecordingDecoders() : base(null)
             {
             }
 
@@ -118,8 +113,7 @@ namespace TorviTro.Tests
         [Fact]
         public void FrameServerGreetsAClientAndQueuesItsFramedBodies()
         {
-            RecordingDecoders decoders = new RecordingDecoders(null);
-            new RecordingDecoders(decoders);
+            RecordingDecoders decoders = new RecordingDecoders();
             FrameSorterServer server = new FrameSorterServer("Sorter");
             server.ReadConfiguration();
             Assert.Equal("127.0.0.1", server.ServerHost);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
-using System.Reflection;
-using System.Web;
 using CalraNor.Common;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
@@ -35,7 +33,6 @@ namespace TorviTro.Tests
 
         public CalraNorShellFixture()
         {
-            TestDatabase.Init();
             string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
             // DaoUser/DaoRole hide AddNewDataInfo with versions that need dialogs or a session.
@@ -217,7 +214,6 @@ namespace TorviTro.Tests
 
         private static void ReadMenuSettings()
         {
-            TestDatabase.KeepClientConfiguration();
             AppDomain.CurrentDomain.SetData("IsOpenByWindow", ConfigHelper.GetConfigBool("IsOpenByWindow"));
             AppDomain.CurrentDomain.SetData("WindowButtonStyle", ConfigHelper.GetConfigString("WindowButtonStyle"));
             AppDomain.CurrentDomain.SetData("IsOpenCenter", ConfigHelper.GetConfigBool("IsOpenCenter"));

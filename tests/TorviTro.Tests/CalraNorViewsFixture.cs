@@ -26,7 +26,6 @@ namespace TorviTro.Tests
 
         public CalraNorViewsFixture()
         {
-            TestDatabase.Init();
             // The default rows carry DateTime.Now.ToString() into datetime columns: seed in the
             // program's own culture, whose date text the database reads.
             CultureInfo culture = CultureInfo.CurrentCulture;

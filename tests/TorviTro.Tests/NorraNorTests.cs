@@ -33,7 +33,6 @@ namespace TorviTro.Tests
 
         static NorraNorTests()
         {
-            TestDatabase.Init();
             IDecoderContainer container = (IDecoderContainer)typeof(DecoderManage)
                 .GetField("decoderContainer", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(DecoderManage.Instance);

@@ -23,8 +23,8 @@ namespace TorviTro.Tests
     internal static class TestsModule
     {
         /// <summary>
-        /// Keeps the test App.config readable before any test runs, whatever test comes first
-        /// (TestDatabase's set-up must run before ConfigHelper's first use).
+        /// The one set-up of every test, before any test runs: the test App.config stays readable
+        /// (it must before ConfigHelper's first use) and the database layer is up.
         /// </summary>
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init()
@@ -66,7 +66,7 @@ namespace TorviTro.Tests
         /// ConfigurationManager's configuration system with System.Web's, which has no appSettings;
         /// .NET Framework keeps it. Starts HttpRuntime and puts the client system back.
         /// </summary>
-        public static void KeepClientConfiguration()
+        private static void KeepClientConfiguration()
         {
             FieldInfo field = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static);
             if (field == null)

@@ -63,7 +63,6 @@ namespace TorviTro.Tests
 
         private static T Empty<T>(Func<T> instance) where T : IDaoBaseClass
         {
-            TestDatabase.Init();
             T dao = instance();
             dao.TruncationData();
             return dao;
@@ -190,7 +189,6 @@ namespace TorviTro.Tests
         [Fact]
         public void MonthDetailCountsEachDayAndSite()
         {
-            TestDatabase.Init();
             DaoMinovioPackageResult.Instance.TruncationData();
             foreach (string[] r in new[] { new[] { "S1", "0" }, new[] { "S1", "0" }, new[] { "S2", "0" }, new[] { "S1", "-1" }, new[] { "none", "0" } })
             {
@@ -259,7 +257,6 @@ namespace TorviTro.Tests
         public void SorterStatusGivesTheHomePageItsModeRow()
         {
             // 分拣模式设置 reads row 0 of tt_sorter_status (the schema's row until the sort server changes it).
-            TestDatabase.Init();
             DataTable status = DaoSorterStatus.Instance.GetAllData();
             Assert.Equal("JT", status.Rows[0][DaoSorterStatus.COLUMN_CURRENT_MODE].ToString());
             Assert.Equal("arrival", status.Rows[0][DaoSorterStatus.COLUMN_SORT_MODE].ToString());
@@ -268,7 +265,6 @@ namespace TorviTro.Tests
         [Fact]
         public void StartUpBringsUpTheFrameServerDatabaseAndJsonLinksThenShutsDown()
         {
-            TestDatabase.Init();
             TcpListener peer = new TcpListener(IPAddress.Loopback, 0);
             peer.Start();
             int port = ((IPEndPoint)peer.LocalEndpoint).Port;
