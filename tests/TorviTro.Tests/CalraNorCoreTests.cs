@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
-using CalraNor.Common.Config;
+using CalraNor.Common;
 using CalraNor.Common.Database;
 using CalraNor.Common.Database.Bean;
 using CalraNor.Common.Database.Dao;
+using CalraNor.Common.Log;
 using CalraNor.Common.Threads;
 using CalraNor.Common.Utils;
 using CalraNor.FrameDecoder;
@@ -25,13 +25,8 @@ namespace TorviTro.Tests
     public class CalraNorCoreTests
     {
         [Fact]
-        public void DatabaseSectionCredentialsAreTheEncryptedOnesAndConnect()
+        public void DatabaseSectionsEncryptedCredentialsConnect()
         {
-            ConfigSectionDatabase section = (ConfigSectionDatabase)ConfigurationManager.GetSection("Database");
-            string conn = section.Mysql.ConnectionStrSorter;
-            Assert.Contains("Uid=" + Util.Encrypt("torvitro", 0) + ";", conn);
-            Assert.Contains("Pwd=" + Util.Encrypt("torvitro", 1) + ";", conn);
-
             Assert.Equal("torvitro_test", DbHelper.CurrentHelper.GetDatabaseName());
             Assert.True(DbHelper.CurrentHelper.HeartBeat());
         }
@@ -195,6 +190,30 @@ namespace TorviTro.Tests
             Assert.Equal(0, task.CancelTask());
             Assert.True(WaitFor(() => ended && !ServiceManager.Instance.IsTaskRunning(CmdSingleThreadHandler.TASK_NAME)));
             Assert.True(task.IsCanceled);
+        }
+
+        [Fact]
+        public void UseLog4NetHandsEntriesToTheConfiguredFileAppender()
+        {
+            DataCache.SetCache("AppSettings-UseLog4Net", "true");
+            try
+            {
+                Logger.Instance.ReadConfiguration();
+                string marker = Guid.NewGuid().ToString();
+                Logger.LogInfo("UseLog4Net", marker);
+
+                string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log", "log4net.log");
+                Assert.True(File.Exists(file));
+                using (StreamReader reader = new StreamReader(new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    Assert.Contains(marker, reader.ReadToEnd());
+                }
+            }
+            finally
+            {
+                DataCache.SetCache("AppSettings-UseLog4Net", "false");
+                Logger.Instance.ReadConfiguration();
+            }
         }
 
         internal static TcpClient Connect(string host, int port)

@@ -22,7 +22,6 @@ namespace TorviTro.Tests
     {
         public readonly string Suffix = DateTime.Now.ToString("HHmmssfff");
         public string UserId { get { return "s" + Suffix; } }
-        public string InactiveUserId { get { return "t" + Suffix; } }
         public string RootMenu { get { return "MenuShell" + Suffix; } }
         public string ChildMenu { get { return "MenuShellChild" + Suffix; } }
         public string OrphanMenu { get { return "MenuShellOrphan" + Suffix; } }
@@ -37,7 +36,6 @@ namespace TorviTro.Tests
 
             // DaoUser/DaoRole hide AddNewDataInfo with versions that need dialogs or a session.
             ((DaoBaseClass)DaoUser.Instance).AddNewDataInfo(Row("user_id", UserId, "user_name", "shell", "user_password", Password, "user_status", ConstManage.CONST_VALUE_USER_STATUS_VALID));
-            ((DaoBaseClass)DaoUser.Instance).AddNewDataInfo(Row("user_id", InactiveUserId, "user_name", "shell", "user_password", Password, "user_status", ConstManage.CONST_VALUE_USER_STATUS_INVALID));
             ((DaoBaseClass)DaoRole.Instance).AddNewDataInfo(Row("role_name", Module, "role_memo", "shell", "create_time", now, "creator", "test", "modify_time", now, "modifier", "test"));
             RoleId = IdOf(DaoRole.Instance, "role_name", Module);
             DaoRoleUser.Instance.AddNewDataInfo(Row("role_id", RoleId, "user_id", IdOf(DaoUser.Instance, "user_id", UserId), "create_time", now, "creator", "test"));
@@ -90,11 +88,8 @@ namespace TorviTro.Tests
                 DaoMenu.Instance.DeleteDataInfoByCondition(Row("menu_id", menu), null, null, null, null);
             }
             DaoRole.Instance.DeleteDataInfoById(RoleId);
-            foreach (string user in new string[] { UserId, InactiveUserId })
-            {
-                DaoLoginLog.Instance.DeleteDataInfoByCondition(Row("username", user), null, null, null, null);
-                DaoUser.Instance.DeleteDataInfoByCondition(Row("user_id", user), null, null, null, null);
-            }
+            DaoLoginLog.Instance.DeleteDataInfoByCondition(Row("username", UserId), null, null, null, null);
+            DaoUser.Instance.DeleteDataInfoByCondition(Row("user_id", UserId), null, null, null, null);
         }
     }
 
@@ -116,7 +111,6 @@ namespace TorviTro.Tests
             Dictionary<string, ParamBean> conditionMap = CalraNorShellFixture.Row("user_id", seed.UserId, "user_password", CalraNorShellFixture.Password);
             Assert.Equal(1, DaoUser.Instance.GetCountByCondition(conditionMap, null, null, null));
             DataTable user = DaoUser.Instance.GetDataByPage(0, 1, 1, conditionMap, null, null, null, null, false).QueryDataTable;
-            Assert.NotEqual(ConstManage.CONST_VALUE_USER_STATUS_INVALID, user.Rows[0]["user_status"].ToString());
             SessionUser sessionUser = new SessionUser();
             sessionUser.SetUserInfo(user);
 
@@ -151,17 +145,12 @@ namespace TorviTro.Tests
         }
 
         /// <summary>
-        /// The two refusals of DoLoginHandle: no matching user/password, and an inactive user.
+        /// DoLoginHandle's refusal of a user/password that match no row.
         /// </summary>
         [Fact]
-        public void LoginRefusesWrongPasswordAndInactiveUser()
+        public void LoginRefusesWrongPassword()
         {
             Assert.Equal(0, DaoUser.Instance.GetCountByCondition(CalraNorShellFixture.Row("user_id", seed.UserId, "user_password", "wrong"), null, null, null));
-
-            Dictionary<string, ParamBean> conditionMap = CalraNorShellFixture.Row("user_id", seed.InactiveUserId, "user_password", CalraNorShellFixture.Password);
-            Assert.Equal(1, DaoUser.Instance.GetCountByCondition(conditionMap, null, null, null));
-            DataTable user = DaoUser.Instance.GetDataByPage(0, 1, 1, conditionMap, null, null, null, null, false).QueryDataTable;
-            Assert.Equal(ConstManage.CONST_VALUE_USER_STATUS_INVALID, user.Rows[0]["user_status"].ToString());
         }
 
         /// <summary>

@@ -40,19 +40,15 @@ namespace TorviTro.Tests
         }
 
         [Fact]
-        public void FirstRunSeedsTheAdminWithRoleOneHoldingEveryMenuAndAction()
+        public void FirstRunSeedsTheAdminInRoleOneAndTheConstants()
         {
             DataTable admin = DaoUser.Instance.GetAllData(new Dictionary<string, ParamBean> { { "user_id", new ParamBean("10001") } });
             Assert.Equal("111111", admin.Rows[0]["user_password"].ToString());
             Assert.Equal(ConstManage.CONST_VALUE_USER_STATUS_VALID, admin.Rows[0]["user_status"].ToString());
 
-            // The login path: the user's roles, then the roles' menus and action codes.
-            DataTable roles = DaoRole.Instance.listSysRoleByUserId(new Dictionary<string, object> { { "userId", admin.Rows[0]["id"] } });
-            Assert.Equal("1", roles.Rows[0]["id"].ToString());
-            List<Dictionary<string, object>> menus = ServiceMenu.Instance.listSysRoleMenu(RoleIds("1"));
-            Assert.Equal(new[] { "MenuUserManage", "MenuUsers", "MenuRoles" }, menus.Select(m => m["menu_id"].ToString()));
-            DataTable actions = DaoAction.Instance.listSysRoleActionCode(RoleIds("1"));
-            Assert.Equal(new[] { "RolesA101", "RolesA301", "UsersA401" }, actions.Rows.Cast<DataRow>().Select(r => r["action_code"].ToString()).OrderBy(c => c));
+            // Role 1 (its menu and action grants: the tree tests below; the login chain: CalraNorShellTests).
+            DataTable roles = DaoRoleUser.Instance.GetAllData(new Dictionary<string, ParamBean> { { "user_id", new ParamBean(admin.Rows[0]["id"]) } });
+            Assert.Equal("1", Assert.Single(roles.Rows.Cast<DataRow>())["role_id"].ToString());
 
             // Constants: the modules of the menus plus the fixed value lists (user status valid/invalid...).
             Assert.Equal(2, DaoConst.Instance.GetAllData(new Dictionary<string, ParamBean> { { "type_code", new ParamBean("1001") } }).Rows.Count);

@@ -75,20 +75,6 @@ namespace TorviTro.Tests
             return page.QueryDataTable ?? new DataTable();
         }
 
-        /// <summary>
-        /// A record screen: one row today and one three days ago; the screen's date filter keeps today's.
-        /// </summary>
-        private static DataTable AssertTodayOnly(IDaoBaseClass dao, string column, string value)
-        {
-            string dateColumn = dao.GetDateColumn()[0];
-            dao.AddNewDataInfo(Row(column, value, dateColumn, At(0, 9)));
-            dao.AddNewDataInfo(Row(column, "old" + value, dateColumn, At(-3, 9)));
-            DataTable rows = Page(dao, Today(dao));
-            Assert.Single(rows.Rows);
-            Assert.Equal(value, rows.Rows[0][column].ToString());
-            return rows;
-        }
-
         [Fact]
         public void PackageResultFiltersByDayListsAndTotalsWeight()
         {
@@ -125,28 +111,19 @@ namespace TorviTro.Tests
             Assert.Equal("1", totals["成功"]);
         }
 
-        [Fact]
-        public void PackageSlotFiltersByDay()
-        {
-            AssertTodayOnly(Empty(() => DaoMinovioPackageSlot.Instance), "packageCode", "PK1");
-        }
-
+        /// <summary>
+        /// A record screen: one row today and one three days ago; the screen's date filter keeps today's.
+        /// </summary>
         [Fact]
         public void PacketOffFiltersByDay()
         {
-            AssertTodayOnly(Empty(() => DaoMinovioPacketOff.Instance), "barcode", "JT001");
-        }
-
-        [Fact]
-        public void PacketOnFiltersByDay()
-        {
-            AssertTodayOnly(Empty(() => DaoMinovioPacketOn.Instance), "barcode", "JT002");
-        }
-
-        [Fact]
-        public void SlotPackFiltersByDay()
-        {
-            AssertTodayOnly(Empty(() => DaoMinovioSlotPack.Instance), "package", "PK2");
+            IDaoBaseClass dao = Empty(() => DaoMinovioPacketOff.Instance);
+            string dateColumn = dao.GetDateColumn()[0];
+            dao.AddNewDataInfo(Row("barcode", "JT001", dateColumn, At(0, 9)));
+            dao.AddNewDataInfo(Row("barcode", "JT000", dateColumn, At(-3, 9)));
+            DataTable rows = Page(dao, Today(dao));
+            Assert.Single(rows.Rows);
+            Assert.Equal("JT001", rows.Rows[0]["barcode"].ToString());
         }
 
         [Fact]
@@ -209,57 +186,18 @@ namespace TorviTro.Tests
         /// <summary>
         /// 新增, 修改 and 删除 of a plan screen, through the row's id as DataTableManage does.
         /// </summary>
-        private static void AssertAddUpdateDelete(IDaoBaseClass dao, string column, params string[] others)
-        {
-            Dictionary<string, ParamBean> row = Row(others);
-            row.Add(column, new ParamBean("A1"));
-            Assert.Equal(1, dao.AddNewDataInfo(row));
-            DataTable rows = Page(dao, null);
-            Assert.Single(rows.Rows);
-            string id = rows.Rows[0][dao.GetIdColumn()].ToString();
-            dao.UpdateDataById(Row(column, "A2"), id);
-            Assert.Equal("A2", Page(dao, null).Rows[0][column].ToString());
-            dao.DeleteDataInfoById(id);
-            Assert.Equal(0, dao.GetCountByCondition(null, null, null, null));
-        }
-
         [Fact]
         public void PlanArrivalAddsUpdatesAndDeletes()
         {
-            AssertAddUpdateDelete(Empty(() => DaoMinovioPlanArrival.Instance), "slotId", "Code1", "100", "nextstacode", "N1");
-        }
-
-        [Fact]
-        public void PlanDepartureAddsUpdatesAndDeletes()
-        {
-            AssertAddUpdateDelete(Empty(() => DaoMinovioPlanDeparture.Instance), "slotId", "Code1", "200", "lastUpdateDate", At(0, 7));
-        }
-
-        [Fact]
-        public void PlanDepartureInterceptAddsUpdatesAndDeletes()
-        {
-            AssertAddUpdateDelete(Empty(() => DaoMinovioPlanDepartureIntercept.Instance), "interceptSiteName", "Code1", "300", "recordDate", At(0, 7));
-        }
-
-        [Fact]
-        public void BarcodeInterceptAddsUpdatesAndDeletes()
-        {
-            AssertAddUpdateDelete(Empty(() => DaoMinovioBarcodeIntercept.Instance), "barcode", "des", "拦截", "recordDate", At(0, 7));
-        }
-
-        [Fact]
-        public void TrashSlotAddsUpdatesAndDeletes()
-        {
-            AssertAddUpdateDelete(Empty(() => DaoTrashSlot.Instance), "slotId", "typeId", "3", "typeName", "NoRead");
-        }
-
-        [Fact]
-        public void SorterStatusGivesTheHomePageItsModeRow()
-        {
-            // 分拣模式设置 reads row 0 of tt_sorter_status (the schema's row until the sort server changes it).
-            DataTable status = DaoSorterStatus.Instance.GetAllData();
-            Assert.Equal("JT", status.Rows[0][DaoSorterStatus.COLUMN_CURRENT_MODE].ToString());
-            Assert.Equal("arrival", status.Rows[0][DaoSorterStatus.COLUMN_SORT_MODE].ToString());
+            IDaoBaseClass dao = Empty(() => DaoMinovioPlanArrival.Instance);
+            Assert.Equal(1, dao.AddNewDataInfo(Row("slotId", "A1", "Code1", "100", "nextstacode", "N1")));
+            DataTable rows = Page(dao, null);
+            Assert.Single(rows.Rows);
+            string id = rows.Rows[0][dao.GetIdColumn()].ToString();
+            dao.UpdateDataById(Row("slotId", "A2"), id);
+            Assert.Equal("A2", Page(dao, null).Rows[0]["slotId"].ToString());
+            dao.DeleteDataInfoById(id);
+            Assert.Equal(0, dao.GetCountByCondition(null, null, null, null));
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace TorviTro
         private ControlManage controlManage = null;
         private MainHomeManage mainHome = null;
         private MainControl main = null;
-        private TorviTro.Views.TableControls.ShortcutManage shortcut = null;
+        private ShortcutManage shortcut = null;
 
         public MainWindow()
         {
@@ -57,7 +57,7 @@ namespace TorviTro
             serverManage = ServerManage.Instance;
             controlManage = ControlManage.Instance;
             mainHome = MainHomeManage.Instance;
-            shortcut = TorviTro.Views.TableControls.ShortcutManage.Instance;
+            shortcut = ShortcutManage.Instance;
             Init();
         }
 

@@ -98,6 +98,11 @@ namespace CalraNor.Common.Log
                 // throws, useLog4Net keeps its previous value (false at start) and the failure
                 // goes only to the console.
                 useLog4Net = ConfigHelper.GetConfigBool("UseLog4Net");
+                if (useLog4Net)
+                {
+                    // log4net's appenders come from the log4net section of the program's config.
+                    log4net.Config.XmlConfigurator.Configure();
+                }
             }
             catch (Exception e)
             {

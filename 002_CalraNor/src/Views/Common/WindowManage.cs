@@ -58,8 +58,8 @@ namespace CalraNor.Views.Common
         //退出时移除其他界面
         public void ShutDown()
         {
-            // These names must match the keys used in InitControls. Any panel added later under
-            // another key is dropped here.
+            // These names must match the keys used in InitControls, plus SortControl and CarStatus,
+            // which are kept too. Any panel added later under another key is dropped here.
             string[] resevedPanels = new string[]{  
                 "Login",
                 "ServerInfo",

@@ -31,10 +31,7 @@ namespace NorraNor.FrameDecoder.Manage
         /// </summary>
         private IDecoderContainer decoderContainer = new DefaultDecoderContainer();
 
-        /// <summary>
-        /// The static is still null here, so null is passed and the base stores this object.
-        /// </summary>
-        private DecoderManage() : base(null) { }
+        private DecoderManage() : base(instance) { }
 
         public override void InitDecoderContainer()
         {

@@ -82,8 +82,8 @@ namespace CalraNor.Views.Panels.Tools
         }
 
         /// <summary>
-        /// Fails if no date is selected. The hour and minute come from the combo text, which is the
-        /// two-digit form.
+        /// The date is today until another is picked. The hour and minute come from the combo text,
+        /// which is the two-digit form.
         /// </summary>
         public String GetDateTime()
         {

@@ -132,9 +132,9 @@ namespace CalraNor.Views.Tables.Dao
                 maps = new Dictionary<string, ParamBean>();
             }
             if (RenbeviaParams.Instance.sessionUser == null) return 0;
-            // maps must not already hold user_id, because Dictionary.Add throws on a duplicate
-            // key. Only the logged-in user's rows are counted, and 0 is returned with no session.
-            maps.Add(COLUMN_USER_ID, new ParamBean(RenbeviaParams.Instance.GetLoginUserId()));
+            // Any user_id already in maps is replaced. Only the logged-in user's rows are counted,
+            // and 0 is returned with no session.
+            maps[COLUMN_USER_ID] = new ParamBean(RenbeviaParams.Instance.GetLoginUserId());
             return dbHelper.GetCount(GetDataBaseName(), maps, GetKeywordsColumn(), keywords, null, null, null, ignoreKeys);
         }
 
