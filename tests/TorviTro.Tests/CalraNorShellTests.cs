@@ -11,6 +11,7 @@ using CalraNor.Views.Tables.Bean;
 using CalraNor.Views.Tables.Dao;
 using CalraNor.Views.Tables.Service;
 using Xunit;
+using static TorviTro.Tests.TestDatabase;
 
 namespace TorviTro.Tests
 {
@@ -58,16 +59,6 @@ namespace TorviTro.Tests
             DaoRoleAction.Instance.AddNewDataInfo(Row("action_code", Module + "A101", "role_id", RoleId, "creator", "test", "create_time", now));
         }
 
-        public static Dictionary<string, ParamBean> Row(params string[] pairs)
-        {
-            Dictionary<string, ParamBean> map = new Dictionary<string, ParamBean>();
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                map.Add(pairs[i], new ParamBean(pairs[i + 1]));
-            }
-            return map;
-        }
-
         public static string IdOf(DaoBaseClass dao, string column, string value)
         {
             return dao.GetAllData(Row(column, value), null, null, null, null, false).Rows[0]["id"].ToString();
@@ -108,7 +99,7 @@ namespace TorviTro.Tests
         [Fact]
         public void LoginStepsLoadRolesMenusActionsAndWriteTheLog()
         {
-            Dictionary<string, ParamBean> conditionMap = CalraNorShellFixture.Row("user_id", seed.UserId, "user_password", CalraNorShellFixture.Password);
+            Dictionary<string, ParamBean> conditionMap = Row("user_id", seed.UserId, "user_password", CalraNorShellFixture.Password);
             Assert.Equal(1, DaoUser.Instance.GetCountByCondition(conditionMap, null, null, null));
             DataTable user = DaoUser.Instance.GetDataByPage(0, 1, 1, conditionMap, null, null, null, null, false).QueryDataTable;
             SessionUser sessionUser = new SessionUser();
@@ -141,7 +132,7 @@ namespace TorviTro.Tests
             logParam.Add("browser_info", new ParamBean(""));
             logParam.Add("login_time", new ParamBean(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), 2));
             Assert.Equal(1, DaoLoginLog.Instance.AddNewDataInfo(logParam));
-            Assert.Equal(1, DaoLoginLog.Instance.GetCountByCondition(CalraNorShellFixture.Row("username", seed.UserId), null, null, null));
+            Assert.Equal(1, DaoLoginLog.Instance.GetCountByCondition(Row("username", seed.UserId), null, null, null));
         }
 
         /// <summary>
@@ -150,7 +141,7 @@ namespace TorviTro.Tests
         [Fact]
         public void LoginRefusesWrongPassword()
         {
-            Assert.Equal(0, DaoUser.Instance.GetCountByCondition(CalraNorShellFixture.Row("user_id", seed.UserId, "user_password", "wrong"), null, null, null));
+            Assert.Equal(0, DaoUser.Instance.GetCountByCondition(Row("user_id", seed.UserId, "user_password", "wrong"), null, null, null));
         }
 
         /// <summary>

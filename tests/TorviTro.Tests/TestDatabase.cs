@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Web;
 using System.Configuration;
 using CalraNor.Common.Database;
+using CalraNor.Common.Database.Bean;
 using CalraNor.Heper.Database;
 using CalraNor.Views.Items;
 
@@ -76,6 +78,19 @@ namespace TorviTro.Tests
             object client = field.GetValue(null);
             object started = HttpRuntime.Cache;
             field.SetValue(null, client);
+        }
+
+        /// <summary>
+        /// A DAO's row or filter from column/value pairs.
+        /// </summary>
+        public static Dictionary<string, ParamBean> Row(params string[] pairs)
+        {
+            Dictionary<string, ParamBean> row = new Dictionary<string, ParamBean>();
+            for (int i = 0; i < pairs.Length; i += 2)
+            {
+                row.Add(pairs[i], new ParamBean(pairs[i + 1]));
+            }
+            return row;
         }
 
         public static void Init()

@@ -24,6 +24,7 @@ using TorviTro.Views.Common;
 using TorviTro.Views.TableControls.Basics.Dao;
 using TorviTro.Views.TableControls.Basics.Dao.Minovio;
 using Xunit;
+using static TorviTro.Tests.TestDatabase;
 
 namespace TorviTro.Tests
 {
@@ -36,16 +37,6 @@ namespace TorviTro.Tests
         private static string At(int days, int hour, int minute = 0)
         {
             return DateTime.Today.AddDays(days).AddHours(hour).AddMinutes(minute).ToString("yyyy-MM-dd HH:mm:ss");
-        }
-
-        private static Dictionary<string, ParamBean> Row(params string[] pairs)
-        {
-            Dictionary<string, ParamBean> row = new Dictionary<string, ParamBean>();
-            for (int i = 0; i < pairs.Length; i += 2)
-            {
-                row.Add(pairs[i], new ParamBean(pairs[i + 1]));
-            }
-            return row;
         }
 
         /// <summary>

@@ -18,16 +18,16 @@ namespace CalraNor.Bussiness
 
         private Timer timer;
 
-        private double interval = RenbeviaParams.SYSTEM_TIMER_ELASPED_INTERVAL;
-
         public static ServerTimeTickManager Instance
         {
             get { return instance; }
         }
 
+        /// <summary>
+        /// Nothing to read: the interval is the constant SYSTEM_TIMER_ELASPED_INTERVAL.
+        /// </summary>
         public void ReadConfiguration()
         {
-            interval = RenbeviaParams.SYSTEM_TIMER_ELASPED_INTERVAL;
         }
 
         public void Init()
@@ -36,7 +36,7 @@ namespace CalraNor.Bussiness
             {
                 return;
             }
-            timer = new Timer(interval);
+            timer = new Timer(RenbeviaParams.SYSTEM_TIMER_ELASPED_INTERVAL);
             timer.AutoReset = true;
             timer.Elapsed += TimerElapsed;
             timer.Start();
