@@ -269,11 +269,13 @@ namespace TorviTro.Tests
             Directory.CreateDirectory(dir);
             File.WriteAllText(Path.Combine(dir, "JT9001_1.jpg"), "picture");
             File.WriteAllText(Path.Combine(dir, "JT9002_1.jpg"), "other");
+            File.WriteAllText(Path.Combine(dir, "JT9001 side_2.jpg"), "side");
             FtpUtil ftp = new FtpUtil(Setting("FtpPath"), Setting("FtpUser"), Setting("FtpPwd"));
 
             List<FileBean> files = ftp.GetFilesDetailList(hourPath);
             FileBean wanted = files.Find(f => f.Name == "JT9001_1.jpg");
             Assert.Equal("file", wanted.Type);
+            Assert.Contains(files, f => f.Name == "JT9001 side_2.jpg" && f.Type == "file");
             Assert.Contains(ftp.GetFilesDetailList(), f => f.Name == DateTime.Now.Year.ToString() && f.Type == "dir");
 
             string local = Path.Combine(Path.GetTempPath(), "tt-picture-" + Guid.NewGuid().ToString("N"));

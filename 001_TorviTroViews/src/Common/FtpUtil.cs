@@ -61,6 +61,25 @@ namespace TorviTro.Views.Common
         }
 
         /// <summary>
+        /// 跳过前面的属性字段，返回剩余部分作为文件名（文件名可能含空格）
+        /// </summary>
+        private static string GetListName(string line, int skip)
+        {
+            string rest = line;
+            for (int i = 0; i < skip; i++)
+            {
+                rest = rest.TrimStart(' ');
+                int idx = rest.IndexOf(' ');
+                if (idx < 0)
+                {
+                    return rest;
+                }
+                rest = rest.Substring(idx);
+            }
+            return rest.TrimStart(' ');
+        }
+
+        /// <summary>
         /// 获取文件详情（以列表的方式）
         /// </summary>
         /// <param name="path">传入的文件的路径</param>
@@ -87,7 +106,7 @@ namespace TorviTro.Views.Common
                 {
                     line.Trim('/');
                     string[] temrr = line.Split(' ');                              //文件属性前面部分属性是通过空格分隔开的
-                    FileBean fileDetails = new FileBean(temrr[temrr.Length - 1]);
+                    FileBean fileDetails = new FileBean(GetListName(line, IsDate(temrr[0], "MM-dd-yy") ? 3 : 8));
                     // Handles two listing styles. DOS-style lines start with a date and mark
                     // folders with <DIR>. Unix-style lines start with a permission string, where a
                     // leading '-' means a regular file and anything else, links included, counts
@@ -174,16 +193,27 @@ namespace TorviTro.Views.Common
                 bytesRead = stream.Read(buffer, 0, 2048);       //开始读取文件流
 
                 FileStream outputStream = new FileStream(file, FileMode.Create);
-                // Copies in 2048-byte chunks until Read returns 0 at the end of the stream.
-                while (bytesRead > 0)                           //当读取大小大于0
+                try
                 {
-                    outputStream.Write(buffer, 0, bytesRead);   //写入流文件
-                    bytesRead = stream.Read(buffer, 0, 2048);   //重新开始读取文件流
+                    // Copies in 2048-byte chunks until Read returns 0 at the end of the stream.
+                    while (bytesRead > 0)                           //当读取大小大于0
+                    {
+                        outputStream.Write(buffer, 0, bytesRead);   //写入流文件
+                        bytesRead = stream.Read(buffer, 0, 2048);   //重新开始读取文件流
+                    }
                 }
-
-                stream.Close();                                 //关闭流文件资源
-                outputStream.Close();
-                ftpWebResponse.Close();
+                catch
+                {
+                    outputStream.Close();
+                    File.Delete(file);
+                    throw;
+                }
+                finally
+                {
+                    stream.Close();                                 //关闭流文件资源
+                    outputStream.Close();
+                    ftpWebResponse.Close();
+                }
 
                 errorinfo = "";
                 return true;
