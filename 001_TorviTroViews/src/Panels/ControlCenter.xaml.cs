@@ -6,6 +6,7 @@ using CalraNor.Views.Panels.Controls.ControlTool;
 using NorraNor.Views.Common;
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -206,11 +207,13 @@ namespace TorviTro.Views.Panels
                     string Numbers = TxtNoReadTrashSlotId.Text;
                     Numbers = Numbers.Replace("，", "");
                     Numbers = Numbers.Replace(",", "");
-                    // The parsed value is only a check. With ASCII and full-width commas removed,
-                    // the rest must parse as an int: "1，2,3" becomes "123" and passes. "1 2" or
-                    // "a" raise FormatException and show the prompt. Digits too large for an int
-                    // raise OverflowException and are only logged.
-                    int number = int.Parse(Numbers);
+                    // The match is only a check. With ASCII and full-width commas removed,
+                    // the rest must be an integer in digits: "1，2,3" becomes "123" and passes. "1 2" or
+                    // "a" raise FormatException and show the prompt.
+                    if (!Regex.IsMatch(Numbers, @"^\s*[+-]?[0-9]+\s*$"))
+                    {
+                        throw new FormatException();
+                    }
                     //去敏，以防输入分隔符为逗号
                     string slotIds = TxtNoReadTrashSlotId.Text;
                     // Full-width commas are first turned into ASCII commas, then each comma
@@ -267,7 +270,10 @@ namespace TorviTro.Views.Panels
                     string Numbers = TxtNoBracodeTrashSlotId.Text;
                     Numbers = Numbers.Replace("，", "");
                     Numbers = Numbers.Replace(",", "");
-                    int number = int.Parse(Numbers);
+                    if (!Regex.IsMatch(Numbers, @"^\s*[+-]?[0-9]+\s*$"))
+                    {
+                        throw new FormatException();
+                    }
 
                     //去敏，以防输入分隔符为逗号
                     string slotIds = TxtNoBracodeTrashSlotId.Text;
@@ -320,7 +326,10 @@ namespace TorviTro.Views.Panels
                     string Numbers = TxtNoPlanTrashSlotId.Text;
                     Numbers = Numbers.Replace("，", "");
                     Numbers = Numbers.Replace(",", "");
-                    int number = int.Parse(Numbers);
+                    if (!Regex.IsMatch(Numbers, @"^\s*[+-]?[0-9]+\s*$"))
+                    {
+                        throw new FormatException();
+                    }
 
                     //去敏，以防输入分隔符为逗号
                     string slotIds = TxtNoPlanTrashSlotId.Text;
