@@ -131,6 +131,11 @@ namespace TorviTro.Views.Panels
 
             //我们改变originTransformGroup TransformGroup变换矩阵，就是改变Image的变换矩阵，从而改变图片显示方式  
             img.RenderTransform = cloneTransformGroup;
+            if (cloneTransformGroup != null && newTransformGroup.Children.Contains(sfr) && newTransformGroup.Children.Contains(tlt))
+            {
+                sfr = (ScaleTransform)cloneTransformGroup.Children[newTransformGroup.Children.IndexOf(sfr)];
+                tlt = (TranslateTransform)cloneTransformGroup.Children[newTransformGroup.Children.IndexOf(tlt)];
+            }
         }
 
         #endregion
