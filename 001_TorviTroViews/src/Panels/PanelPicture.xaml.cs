@@ -28,9 +28,9 @@ namespace TorviTro.Views.Panels
         /// </summary>
         public static string PANEL_NAME = PANEL_NAME_BASE;
         /// <summary>
-        /// Static, so every new panel replaces the folder that earlier panels use.
+        /// Per panel, so each panel keeps its own folder.
         /// </summary>
-        private static string TEMP_DIR;
+        private string TEMP_DIR;
 
         private List<string> downloadList;
 
@@ -160,8 +160,8 @@ namespace TorviTro.Views.Panels
             ImgShow.Visibility = Visibility.Visible;
         }
         /// <summary>
-        /// Adds one clickable entry per file and shows the first file only when no image is
-        /// displayed yet. UnLock runs afterwards even if listing fails.
+        /// Adds one clickable entry per file and shows the first file in place of the previous
+        /// image. UnLock runs afterwards even if listing fails.
         /// </summary>
         private void ReadImageByLocal()
         {
@@ -173,6 +173,7 @@ namespace TorviTro.Views.Panels
                     UnLock();
                     return;
                 }
+                ImgShow.Clear();
                 foreach (FileInfo info in directory.GetFiles())
                 {
                     Border border = new Border()
