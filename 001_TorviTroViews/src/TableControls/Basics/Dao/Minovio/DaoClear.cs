@@ -53,11 +53,11 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
                     return true;
 
                 arListClearDate.Add(strDay); //防止一天重复两次
-                // GROUP BY slot yields one row per slot with status 0 in the window. The inner
-                // ordering puts each slot's newest record first.
+                // One row per slot with status 0 in the window: the join keeps each slot's newest
+                // record.
                 var strSql =
-                    "SELECT * from (SELECT * from tt_jt_package_slot where status=0 and recordDate>'" + beginDate +
-                    "' ORDER BY recordDate desc) as tmp GROUP BY slot ORDER BY recordDate desc";
+                    "SELECT t.* from tt_jt_package_slot t inner join (SELECT slot, MAX(recordDate) as maxDate from tt_jt_package_slot where status=0 and recordDate>'" + beginDate +
+                    "' GROUP BY slot) as m on t.slot=m.slot and t.recordDate=m.maxDate where t.status=0 ORDER BY t.recordDate desc";
                 var ds = dbHelper.QueryBySql(strSql);
                 if (ds == null)
                     return true;
@@ -96,7 +96,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
                 var strSqlQuery = "select * from tt_jt_package_result where packageCode='" + EscapeSql(strPackageCode) +
                                   "' and recordDate>'" + EscapeSql(strDate) + "'";
                 var ds = dbHelper.QueryBySql(strSqlQuery);
-                if (ds == null)
+                if (ds == null || ds.Rows.Count == 0)
                 {
                     return;
                 }
@@ -111,10 +111,16 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
                     sqlInsert = sqlInsert + tmp;
                 }
                 sqlInsert = sqlInsert.Trim(',');
-                dbHelper.UpdateBySql(sqlInsert);
+                // A failed insert is thrown, so the caller does not delete rows left unarchived.
+                if (dbHelper.UpdateBySql(sqlInsert) < 0)
+                {
+                    throw new Exception("insert into tt_jt_clear_detail failed");
+                }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.LogError("handleClearInfo", "Catch an exception : " + e.Message);
+                throw;
             }
         }
 
