@@ -282,6 +282,7 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
                 var strSql = "SELECT * from tt_jt_package_result where billCode in (";
                 var iCount = 0;
                 var hts = new Hashtable();
+                var exportRowMap = new Dictionary<DataRow, DataRow>();
                 // Rebuilt from scratch on every call: rows and columns are cleared, then the
                 // export headers are added.
                 if (dtExportData != null)
@@ -306,19 +307,21 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 
                 foreach (DataRow dr in dtError.Rows)
                 {
-                    // A row is treated as a parcel only if its first column is longer than 10
+                    // A row is treated as a parcel only if its barcode is longer than 10
                     // characters. Other rows get no export row, no SQL key and no ErrorPacket.
-                    if (dr[0].ToString().Length > 10)
+                    // The barcode is read by name: a first call puts COLUMN_PACKAGE first.
+                    if (dr[COLUMN_BARCODE].ToString().Length > 10)
                     {
                         iCount++;
                         var drNew = dtExportData.NewRow();
-                        // The export row is added empty here and filled in the final loop by row
-                        // index.
+                        // The export row is added empty here and filled in the final loop through
+                        // its source row.
                         dtExportData.Rows.Add(drNew);
+                        exportRowMap[dr] = drNew;
 
                         // Tabs are stripped here and from the barcode below, so the SQL key and
                         // the hts key match. The value is escaped before it is quoted.
-                        strSql = strSql + "'" + EscapeSql(dr[0].ToString().Replace("\t", "")) + "',";
+                        strSql = strSql + "'" + EscapeSql(dr[COLUMN_BARCODE].ToString().Replace("\t", "")) + "',";
                         var err = new ErrorPacket();
                         err.barcode = dr[COLUMN_BARCODE].ToString().Replace("\t", "");
                         // The arrival plan is tried before the departure plan. If neither holds
@@ -377,19 +380,32 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
                     // the view.
                     if (!NewDataTable.Columns.Contains(COLUMN_PACKOFF_TIME))
                         NewDataTable.Columns.Add(COLUMN_PACKOFF_TIME);
-                    NewDataTable.Columns.Add(COLUMN_ERROR_SLOT);
-                    NewDataTable.Columns.Add(COLUMN_RIGHT_SLOT);
-                    NewDataTable.Columns.Add(COLUMN_CODE1);
-                    NewDataTable.Columns.Add(COLUMN_CODE2);
-                    NewDataTable.Columns.Add(COLUMN_CODE3);
-                    NewDataTable.Columns.Add(COLUMN_SLOT_CONTENTS);
-                    NewDataTable.Columns.Add(COLUMN_RECORD_DROPPED_SLOT);
-                    NewDataTable.Columns.Add(COLUMN_DROPPED_SLOT);
-                    NewDataTable.Columns.Add(COLUMN_REASON);
-                    NewDataTable.Columns.Add("packageCode");
-                    NewDataTable.Columns.Add(COLUMN_DROPPED_SLOT_SITE);
-                    NewDataTable.Columns.Add(COLUMN_CAR_ID);
-                    NewDataTable.Columns.Add(COLUMN_PLAT_ID);
+                    if (!NewDataTable.Columns.Contains(COLUMN_ERROR_SLOT))
+                        NewDataTable.Columns.Add(COLUMN_ERROR_SLOT);
+                    if (!NewDataTable.Columns.Contains(COLUMN_RIGHT_SLOT))
+                        NewDataTable.Columns.Add(COLUMN_RIGHT_SLOT);
+                    if (!NewDataTable.Columns.Contains(COLUMN_CODE1))
+                        NewDataTable.Columns.Add(COLUMN_CODE1);
+                    if (!NewDataTable.Columns.Contains(COLUMN_CODE2))
+                        NewDataTable.Columns.Add(COLUMN_CODE2);
+                    if (!NewDataTable.Columns.Contains(COLUMN_CODE3))
+                        NewDataTable.Columns.Add(COLUMN_CODE3);
+                    if (!NewDataTable.Columns.Contains(COLUMN_SLOT_CONTENTS))
+                        NewDataTable.Columns.Add(COLUMN_SLOT_CONTENTS);
+                    if (!NewDataTable.Columns.Contains(COLUMN_RECORD_DROPPED_SLOT))
+                        NewDataTable.Columns.Add(COLUMN_RECORD_DROPPED_SLOT);
+                    if (!NewDataTable.Columns.Contains(COLUMN_DROPPED_SLOT))
+                        NewDataTable.Columns.Add(COLUMN_DROPPED_SLOT);
+                    if (!NewDataTable.Columns.Contains(COLUMN_REASON))
+                        NewDataTable.Columns.Add(COLUMN_REASON);
+                    if (!NewDataTable.Columns.Contains("packageCode"))
+                        NewDataTable.Columns.Add("packageCode");
+                    if (!NewDataTable.Columns.Contains(COLUMN_DROPPED_SLOT_SITE))
+                        NewDataTable.Columns.Add(COLUMN_DROPPED_SLOT_SITE);
+                    if (!NewDataTable.Columns.Contains(COLUMN_CAR_ID))
+                        NewDataTable.Columns.Add(COLUMN_CAR_ID);
+                    if (!NewDataTable.Columns.Contains(COLUMN_PLAT_ID))
+                        NewDataTable.Columns.Add(COLUMN_PLAT_ID);
                 }
 
                 // Trim removes the trailing comma from the list. For example, "in ('A','B',"
@@ -494,7 +510,8 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
 
                 #region 显示dtError,如果存在显示NewDataTable，则供件待分析格口，如果不存在则显示供件未找到落格信息格口
 
-                // NewDataTable and dtExportData rows are both addressed by the same index j.
+                // NewDataTable rows are addressed by index j; each export row is found through its
+                // source row.
                 // Barcodes without an ErrorPacket leave their added columns empty.
                 for (var j = 0; j < NewDataTable.Rows.Count; j++)
                 {
@@ -526,22 +543,26 @@ namespace TorviTro.Views.TableControls.Basics.Dao.Minovio
                         NewDataTable.Rows[j][COLUMN_RIGHT_SITE] = err.rightSite;
                         NewDataTable.Rows[j][COLUMN_PACKOFF_TIME] = err.packOffTime;
 
-                        dtExportData.Rows[j][COLUMN_PACKAGE] = err.packageCode;
-                        dtExportData.Rows[j]["运单号"] = barcode;
-                        dtExportData.Rows[j]["错发件扫描网点"] = err.errorSite;
-                        dtExportData.Rows[j]["错发件网点格口"] = err.errorSlot;
-                        dtExportData.Rows[j]["1段码"] = err.Code1;
-                        dtExportData.Rows[j]["2段码"] = err.Code2;
-                        dtExportData.Rows[j]["3段码"] = err.Code3;
-                        dtExportData.Rows[j]["供件台号"] = err.platID;
-                        dtExportData.Rows[j]["小车号"] = err.carID;
-                        dtExportData.Rows[j]["记录格口"] = err.droppedSlot;
-                        dtExportData.Rows[j]["记录网点"] = err.droppedSlotSite;
-                        dtExportData.Rows[j]["实际签收网点"] = err.rightSite;
-                        dtExportData.Rows[j]["原因分析"] = err.reason.Length > 0
-                            ? err.reason
-                            : "未找到落格记录，是否记录已删除或者上件不规范";
-                        dtExportData.Rows[j][COLUMN_PACKOFF_TIME] = err.packOffTime;
+                        DataRow drExp;
+                        if (exportRowMap.TryGetValue(NewDataTable.Rows[j], out drExp))
+                        {
+                            drExp[COLUMN_PACKAGE] = err.packageCode;
+                            drExp["运单号"] = barcode;
+                            drExp["错发件扫描网点"] = err.errorSite;
+                            drExp["错发件网点格口"] = err.errorSlot;
+                            drExp["1段码"] = err.Code1;
+                            drExp["2段码"] = err.Code2;
+                            drExp["3段码"] = err.Code3;
+                            drExp["供件台号"] = err.platID;
+                            drExp["小车号"] = err.carID;
+                            drExp["记录格口"] = err.droppedSlot;
+                            drExp["记录网点"] = err.droppedSlotSite;
+                            drExp["实际签收网点"] = err.rightSite;
+                            drExp["原因分析"] = err.reason.Length > 0
+                                ? err.reason
+                                : "未找到落格记录，是否记录已删除或者上件不规范";
+                            drExp[COLUMN_PACKOFF_TIME] = err.packOffTime;
+                        }
                     }
                 }
 
