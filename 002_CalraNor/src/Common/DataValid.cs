@@ -20,7 +20,7 @@ namespace CalraNor.Common
                 return false;
             }
             var sec = new System.Text.RegularExpressions.Regex(
-                @"((?:(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d)))\.){3}(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d))))");
+                @"^((?:(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d)))\.){3}(?:25[0-5]|2[0-4]\d|((1\d{2})|([1-9]?\d))))\z");
 
             if (!sec.IsMatch(ip))
             {
