@@ -72,7 +72,7 @@ namespace CalraNor.Common.Database.Bean
             {
                 s = "User Id";
             }
-            string pattern = s + "\\=(.*?)\\;";
+            string pattern = s + "\\=(.*?)(?:\\;|$)";
             foreach (Match match in Regex.Matches(connectionStr, pattern))
             {
                 return match.Groups[1].ToString();
