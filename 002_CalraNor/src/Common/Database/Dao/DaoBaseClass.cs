@@ -123,7 +123,7 @@ namespace CalraNor.Common.Database.Dao
             int result = 0;
             try
             {
-                dbHelper.UpdateTable(table);
+                result = dbHelper.UpdateTable(table);
             }
             catch (Exception ex)
             {
