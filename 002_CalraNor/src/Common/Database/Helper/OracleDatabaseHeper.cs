@@ -90,15 +90,9 @@ namespace CalraNor.Common.Database.Helper
             string sql;
             if (pageSize != 0)
             {
-                sql = "SELECT " + fields + " FROM (SELECT ROWNUM AS rowno, t.* FROM " + tableName + " t WHERE " +
-                    " ROWNUM <= " + currentPage * pageSize + " ";
-
                 string conditionSql = CreateConditionString(maps, keywordColumns, keywordValue, condition, isOrderDesc, orderColumns, group, having, ignoreKeys, false);
-                if (conditionSql.Contains("where"))
-                {
-                    conditionSql = conditionSql.Replace("where", "and");
-                }
-                sql += conditionSql;
+                sql = "SELECT " + fields + " FROM (SELECT ROWNUM AS rowno, t.* FROM (SELECT * FROM " + tableName + " " + conditionSql + ") t WHERE " +
+                    " ROWNUM <= " + currentPage * pageSize + " ";
                 sql += ") table_alias WHERE table_alias.rowno > " + (currentPage - 1) * pageSize + " ";
             }
             else
@@ -182,8 +176,7 @@ namespace CalraNor.Common.Database.Helper
             bool isPeginate = false;
             if (pageSize != 0)
             {
-                sql = "SELECT " + fieldStr + " FROM (SELECT ROWNUM AS rowno, t.* FROM " + tableNames + " t WHERE " +
-                    " ROWNUM <= " + currentPage * pageSize + ") table_alias WHERE table_alias.rowno > " + (currentPage - 1) * pageSize + " ";
+                sql = "SELECT * FROM (SELECT ROWNUM AS rowno, t.* FROM (SELECT " + fieldStr + " FROM " + tableNames + " ";
                 isPeginate = true;
             }
             else
@@ -199,7 +192,7 @@ namespace CalraNor.Common.Database.Helper
 
             if (Util.IsNull(condition))
             {
-                condition = con.Substring(0, con.Length - 3) + " ";
+                condition = con.Length > 0 ? con.Substring(0, con.Length - 3) + " " : "";
             }
             else
             {
@@ -209,11 +202,11 @@ namespace CalraNor.Common.Database.Helper
 
             String sql2 = CreateConditionString(maps, keywordColumns, keywordValue, condition, isOrderDesc, orderColumns, group, having, ignoreKeys, false);
 
-            if (isPeginate && sql2.Contains("where"))
-            {
-                sql2 = sql2.Replace("where", "and");
-            }
             sql += sql2;
+            if (isPeginate)
+            {
+                sql += ") t WHERE ROWNUM <= " + currentPage * pageSize + ") table_alias WHERE table_alias.rowno > " + (currentPage - 1) * pageSize + " ";
+            }
             return sql;
         }
 
@@ -316,7 +309,7 @@ namespace CalraNor.Common.Database.Helper
                 for (int i = 0; i < countAll; i++)
                 {
                     Dictionary<string, ParamBean> maps = list[i];
-                    values += " into {0}({1}) values('";
+                    values += string.Format(" into {0}({1}) values('", tableName, keys);
                     for (int j = 0; j < maps.Count; j++)
                     {
                         string val = EscapeSql(maps[fieldArrs[j]].Value);
@@ -335,7 +328,6 @@ namespace CalraNor.Common.Database.Helper
                     values = values.Trim().TrimEnd("'".ToCharArray());
                     values = values.Trim().TrimEnd(",".ToCharArray());
                     values += ") ";
-                    values = string.Format(values, tableName, keys.TrimEnd(','));
                     if (i + 1 > 0 && ((i + 1) % batchSize == 0 || i == list.Count - 1))
                     {
                         string sql = "insert all {0} select 1 from dual";
@@ -438,6 +430,10 @@ namespace CalraNor.Common.Database.Helper
 
         public int DeleteDataForId(string tableName, string condition, string value)
         {
+            if (value == null)
+            {
+                return 0;
+            }
             Dictionary<string, ParamBean> maps = new Dictionary<string, ParamBean>();
             maps.Add(condition, new ParamBean(value));
             return DeleteData(tableName, maps, null, null, null, null);
@@ -450,7 +446,7 @@ namespace CalraNor.Common.Database.Helper
 
         public bool TruncateTable(string tableName)
         {
-            string sql = "truncate " + tableName;
+            string sql = "truncate table " + tableName;
             if (ExecuteUpdate(sql) < 0)
             {
                 return false;
@@ -667,9 +663,17 @@ namespace CalraNor.Common.Database.Helper
                     result = result.Substring(0, result.Length - 5);
                 }
             }
+            if (group != null && group != "")
+            {
+                result = result + " group by " + group;
+                if (having != null && having != "")
+                {
+                    result = result + " having " + having;
+                }
+            }
             if (orderColumns != null)
             {
-                result += "order by ";
+                result += " order by ";
                 foreach (string orderColumn in orderColumns)
                 {
                     result += orderColumn + ",";
@@ -685,14 +689,6 @@ namespace CalraNor.Common.Database.Helper
                 else
                 {
                     result += " asc";
-                }
-            }
-            if (group != null && group != "")
-            {
-                result = result + " group by " + group;
-                if (having != null && having != "")
-                {
-                    result = result + " having " + having;
                 }
             }
             return result;
