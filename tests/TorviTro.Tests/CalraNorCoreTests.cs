@@ -64,6 +64,9 @@ namespace TorviTro.Tests
             };
             Assert.Equal(0, dao.GetCountByCondition(yesterday, userId, null, null));
 
+            // No id deletes nothing, not every row.
+            dao.DeleteDataInfoById(null);
+            Assert.Equal(1, dao.GetCountByCondition(null, userId, null, null));
             dao.DeleteDataInfoById(id);
             Assert.Equal(0, dao.GetCountByCondition(null, userId, null, null));
         }

@@ -334,7 +334,7 @@ namespace CalraNor.Common.Database.Heper
 							DialogTools.ShowPromptDialog("数据错误!");
 							return 0;
 						}
-						string temp = EscapeValue(map[key1[j]].Value.ToString());
+						string temp = EscapeValue(map[key1[j]].Value);
 						strBody = strBody + temp + "','";
 					}
 					strBody = strBody.Trim().TrimEnd("'".ToCharArray());
@@ -425,6 +425,10 @@ namespace CalraNor.Common.Database.Heper
 		/// <returns>必须是0,负数为sql语句出错，正数为影响行数</returns>
 		public int DeleteDataForId(string tableName, string condition, string value)
 		{
+			if (value == null)
+			{
+				return 0;
+			}
 			Dictionary<string, ParamBean> maps = new Dictionary<string, ParamBean>();
 			maps.Add(condition, new ParamBean(value));
 			return DeleteData(tableName, maps, null, null, null, null);
@@ -659,7 +663,7 @@ namespace CalraNor.Common.Database.Heper
 
 			if (Util.IsNull(condition))
 			{
-				condition = records.Substring(0, records.Length - 3) + " ";
+				condition = records.Length > 0 ? records.Substring(0, records.Length - 3) + " " : "";
 			}
 			else
 			{
