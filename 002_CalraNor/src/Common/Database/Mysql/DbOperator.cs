@@ -80,8 +80,9 @@ namespace CalraNor.Common.Database.Mysql
         /// <param name="paramsList">命令的参数</param>
         public void ExecuteQuery(string sql, List<DbParameter> paramsList = null)
         {
-            // Results come back through Reader, not as a return value. A failure is only logged,
-            // so Reader keeps its previous value.
+            // Results come back through Reader, not as a return value. A failure is only logged
+            // and leaves Reader null.
+            this.reader = null;
             try
             {            
                 DoQuery(sql, paramsList);
@@ -189,9 +190,15 @@ namespace CalraNor.Common.Database.Mysql
                         if ((i + 1) > 0 && ((i + 1) % CommitSize == 0 || i == sqls.Count - 1))
                         {
                             trans.Commit();
-                            // A new transaction is begun after each commit so the next batch also
-                            // runs inside one.
-                            trans = Connection.BeginTransaction();
+                            trans.Dispose();
+                            trans = null;
+                            // A new transaction is begun after each commit but the last so the next
+                            // batch also runs inside one.
+                            if (i < sqls.Count - 1)
+                            {
+                                trans = Connection.BeginTransaction();
+                                cmd.Transaction = trans;
+                            }
                         }
                         ImportExcel.Instance.changeProgress("正在插入数据", i + 1, sqls.Count);
                     }
@@ -329,8 +336,8 @@ namespace CalraNor.Common.Database.Mysql
                     readerTemp = command.ExecuteReader();
                     
                 }
-                // Assigned only after ExecuteReader succeeds, so a failed query leaves the
-                // previous reader in place.
+                // Assigned only after ExecuteReader succeeds, so a failed query leaves Reader
+                // null as ExecuteQuery cleared it.
                 reader = readerTemp;
             }
             catch (Exception e)
