@@ -91,8 +91,9 @@ namespace CalraNor.Common.Database.Oracle
         /// <param name="paramsList"></param>
         public void ExecuteQuery(string sql, List<OracleParameter> paramsList = null)
         {
-            // Results come back through Reader. A failure is only logged, so Reader keeps its
-            // previous value.
+            // Results come back through Reader. A failure is only logged and leaves Reader
+            // null.
+            this.reader = null;
             try
             {
                 DoQuery(sql, paramsList);
@@ -193,8 +194,8 @@ namespace CalraNor.Common.Database.Oracle
                         if ((i + 1) > 0 && ((i + 1) % CommitSize == 0 || i == sqls.Count - 1))
                         {
                             trans.Commit();
-                            // Each commit is followed by a new transaction for the next batch.
-                            trans = Connection.BeginTransaction();
+                            // Each commit except the last is followed by a new transaction for the next batch.
+                            trans = i < sqls.Count - 1 ? Connection.BeginTransaction() : null;
                         }
                         ImportExcel.Instance.changeProgress("正在插入数据", i + 1, sqls.Count);
                     }
@@ -352,8 +353,8 @@ namespace CalraNor.Common.Database.Oracle
 
                     readerTemp = command.ExecuteReader();
                 }
-                // Assigned only after ExecuteReader succeeds, so a failed query leaves the
-                // previous reader in place.
+                // Assigned only after ExecuteReader succeeds, so a failed query leaves Reader
+                // null as ExecuteQuery cleared it.
                 this.reader = readerTemp;
             }
             catch (Exception e)
