@@ -111,6 +111,7 @@ namespace CalraNor.Common.Utils
                 {
                     data.Trim(new char[] { '/' });
                     string[] dataArray = data.Split(new char[] { ' ' });
+                    dataArray = data.Split(new char[] { ' ' }, Util.IsDate(dataArray[0]) ? 4 : 9, StringSplitOptions.RemoveEmptyEntries);
                     FileBean fileBean = new FileBean(dataArray[dataArray.Length - 1]);
                     if (Util.IsDate(dataArray[0]))
                     {
@@ -249,16 +250,26 @@ namespace CalraNor.Common.Utils
                 readCount = ftpStream.Read(buffer, 0, bufferSize);
 
                 FileStream outputStream = new FileStream(path, FileMode.Create);  //创建流
-                while (readCount > 0)
+                try
                 {
-                    outputStream.Write(buffer, 0, readCount);
-                    readCount = ftpStream.Read(buffer, 0, bufferSize);
+                    while (readCount > 0)
+                    {
+                        outputStream.Write(buffer, 0, readCount);
+                        readCount = ftpStream.Read(buffer, 0, bufferSize);
+                    }
                 }
-
-
-                ftpStream.Close();
-                outputStream.Close();
-                response.Close();
+                catch
+                {
+                    outputStream.Close();
+                    File.Delete(path);
+                    throw;
+                }
+                finally
+                {
+                    ftpStream.Close();
+                    outputStream.Close();
+                    response.Close();
+                }
                 errorinfo = "";
                 return true;
             }
@@ -473,7 +484,7 @@ namespace CalraNor.Common.Utils
         public bool DirectoryIsExist(string dirName)
         {
             List<FileBean> fileList = GetFileList(dirName);
-            if(fileList==null)
+            if(fileList==null || fileList.Count == 0)
             {
                 return false;
             }
