@@ -229,7 +229,7 @@ namespace CalraNor.FrameServer
 
                 // Remove does nothing if the ID is absent, so a close without a recorded connect
                 // is harmless.
-                sorterSessions.Remove(sessionId);
+                lock (sorterSessions) { sorterSessions.Remove(sessionId); }
 
                 String remoteIP = session.RemoteEndPoint.Address.ToString();
                 int remotePort = session.RemoteEndPoint.Port;
@@ -259,7 +259,7 @@ namespace CalraNor.FrameServer
 
                 // Add throws on a duplicate session ID; the catch below then logs it and skips the
                 // connected event.
-                sorterSessions.Add(sessionId, session);
+                lock (sorterSessions) { sorterSessions.Add(sessionId, session); }
 
 
                 String remoteIP = session.RemoteEndPoint.Address.ToString();
