@@ -95,8 +95,11 @@ namespace CalraNor.NetClient
                     connEventArgs.Completed += this.ConnectEventHandler;
                     connEventArgs.RemoteEndPoint = this.serverEndPoint;
                     // A synchronous completion returns false and does not raise Completed, so
-                    // tryConnecting would stay set in that case.
-                    this.clientSocket.ConnectAsync(connEventArgs);
+                    // the completion handler is called directly in that case.
+                    if (!this.clientSocket.ConnectAsync(connEventArgs))
+                    {
+                        this.ConnectEventHandler(this.clientSocket, connEventArgs);
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -295,24 +298,21 @@ namespace CalraNor.NetClient
                     return;
                 }
                 // Zero bytes means the peer closed. Zero bytes or an error ends the link.
-                if ((e.BytesTransferred > 0) && (e.SocketError == SocketError.Success))
+                while ((e.BytesTransferred > 0) && (e.SocketError == SocketError.Success))
                 {
                     byte[] receiveBuffer = new byte[e.BytesTransferred];
                     //When token.ReceiveAsync is called, transfer the buffer data to 
                     Array.Copy(e.Buffer, e.Offset, receiveBuffer, 0, e.BytesTransferred);
                     this.DispatchReceivedData(receiveBuffer);
 
-                    // Re-arms the same args. Inline completions recurse, so a fast stream deepens
-                    // the stack.
-                    if (!token.ReceiveAsync(e))
+                    // Re-arms the same args. Inline completions are handled by this loop, so the
+                    // stack does not deepen.
+                    if (token.ReceiveAsync(e))
                     {
-                        this.ProcessReceive(e);
+                        return;
                     }
                 }
-                else
-                {
-                    this.ProcessError(e);
-                }
+                this.ProcessError(e);
             }
             catch (Exception ex)
             {
