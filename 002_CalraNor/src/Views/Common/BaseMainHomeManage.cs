@@ -17,9 +17,9 @@ namespace CalraNor.Views.Common
                 main.GetWindowManage().AddControl("MainHome", new PanelMain());
             }
             // The cast gives null if "MainHome" already holds a control other than PanelMain, and
-            // the next call then throws.
+            // the next call is then skipped.
             var control = main.GetWindowManage().GetControlByName("MainHome") as PanelMain;
-            control.SetMainHomeManage(this);
+            control?.SetMainHomeManage(this);
         }
 
         public void SetMainControl(UserControl control)
