@@ -677,7 +677,7 @@ namespace CalraNor.Views.Common
         public string DoAddNewItem(Dictionary<string, UIElement> items)
         {
             // Returns null when permission is denied. Otherwise it returns a message for the
-            // caller to show; "添加成功" also comes back after an exception has been caught.
+            // caller to show; an error message comes back after an exception has been caught.
             if (!ActionManage.Instance.CheckPermission(control.GetPanelName(), "A102"))
             {
                 DialogTools.ShowNoPermissionDialog();
@@ -736,6 +736,7 @@ namespace CalraNor.Views.Common
             {
                 control.SetMessage("添加方法发生错误！", MessageLevel.LEVEL_ERROR);
                 Logger.LogError("AddNewItem", "【ServerView】： Catch an exception : " + e.Message);
+                return "添加方法发生错误！";
             }
             return "添加成功";
         }
@@ -1120,7 +1121,14 @@ namespace CalraNor.Views.Common
         /// </summary>
         private void DataRowChangedHandler(object sender, DataRowChangeEventArgs e)
         {
-            this.DoUpdateByIdItem(sender,true);
+            foreach (DataRowView view in e.Row.Table.DefaultView)
+            {
+                if (view.Row == e.Row)
+                {
+                    this.DoUpdateByIdItem(view, true);
+                    return;
+                }
+            }
         }
 
         public string CheckAndGetItemValue(DataRowView selectedItem, string colunmName)
@@ -1541,7 +1549,11 @@ namespace CalraNor.Views.Common
                 return (DataRowView)con.GetDataGrid().SelectedItem;
             }
             DataRowView selectedItem;
-            if (sender is Button)
+            if (sender is DataRowView)
+            {
+                selectedItem = sender as DataRowView;
+            }
+            else if (sender is Button)
             {
                 selectedItem = (sender as Button).DataContext as DataRowView;
             }
