@@ -19,7 +19,7 @@ namespace CalraNor.Views.Dialog
            : base(adornedElement)
         {
             // 初始化视图，添加到视图集合
-            _visualCollection = new VisualCollection(adornedElement);
+            _visualCollection = new VisualCollection(this);
 
             dialog = new LoadingDialog();
             dialog.Width = 150;
