@@ -37,8 +37,8 @@ namespace CalraNor.Views.Items
         public static int OK = 1;
         public static int CACEL = 0;
         /// <summary>
-        /// Result of the last confirm-dialog button click, shared by every dialog. It is not reset
-        /// before a new dialog is shown.
+        /// Result of the last confirm-dialog button click, shared by every dialog. It is reset to
+        /// CACEL before a new confirm dialog is shown.
         /// </summary>
         private static int flag = 0;
 
@@ -220,8 +220,8 @@ namespace CalraNor.Views.Items
         public static int ShowConfirmDialog(string message)
         {
             // Returns OK or CACEL. If the main window is missing, nothing is shown and the
-            // previous flag is returned. If the window is closed without either button, flag keeps
-            // its earlier value.
+            // previous flag is returned. If the window is closed without either button, CACEL is
+            // returned.
             if (control == null)
             {
                 control = RenbeviaParams.Instance.AppMainWindow;
@@ -231,6 +231,7 @@ namespace CalraNor.Views.Items
                 MessageDialog dialog = new MessageDialog();
                 dialog.LblMassage.Text = message;
                 dialog.LblMassage.Foreground = Brushes.Red;
+                flag = CACEL;
                 dialog.BtnClose.Click += BtnClose_Click;
                 dialog.BtnConfirm.Click += BtnConfirm_Click;
 
