@@ -213,11 +213,11 @@ namespace CalraNor.Views.Items
         #region Layout override
 
         /// <summary>
-        /// Always one child. With the single-argument constructor _child stays null.
+        /// One child, or none when _child is null, as with the single-argument constructor.
         /// </summary>
         protected override int VisualChildrenCount
         {
-            get { return 1; }
+            get { return this._child == null ? 0 : 1; }
         }
 
         protected override Visual GetVisualChild(int index)
@@ -227,6 +227,10 @@ namespace CalraNor.Views.Items
 
         protected override Size MeasureOverride(Size finalSize)
         {
+            if (this._child == null)
+            {
+                return new Size(0, 0);
+            }
             this._child.Measure(finalSize);
             return this._child.DesiredSize;
         }
@@ -235,7 +239,10 @@ namespace CalraNor.Views.Items
         {
             // Places the child at the adorner origin at its own size. Movement comes only from
             // GetDesiredTransform.
-            this._child.Arrange(new Rect(this._child.DesiredSize));
+            if (this._child != null)
+            {
+                this._child.Arrange(new Rect(this._child.DesiredSize));
+            }
             return finalSize;
         }
         public override GeneralTransform GetDesiredTransform(GeneralTransform transform)
