@@ -232,7 +232,7 @@ namespace CalraNor.Views.Panels.Chart
                     {
                         SetChartXFormat("MM-dd");
                     }
-                    int yValue = int.Parse(y);
+                    int yValue = (int)Math.Round(double.Parse(y));
                     // Keys are the X text, and only the first row for each X text is kept; later
                     // rows with the same X are ignored rather than summed.
                     if (!points.ContainsKey(x.ToString()))
@@ -291,7 +291,7 @@ namespace CalraNor.Views.Panels.Chart
                             {
                                 continue;
                             }
-                            points.Add(GetValueByName(y, this.field), int.Parse(value.ToString()));
+                            points.Add(GetValueByName(y, this.field), (int)Math.Round(double.Parse(value.ToString())));
                         }
                     }
                     // Rows whose title appears in the filter list are not drawn.
