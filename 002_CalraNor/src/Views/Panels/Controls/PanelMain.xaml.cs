@@ -127,6 +127,7 @@ namespace CalraNor.Views.Panels.Controls {
 			WorkSpaceOne.Children.Clear();
 			WorkSpaceTwo.Children.Clear();
 			WorkSpaceThree.Children.Clear();
+			groups.Clear();
 
 			// mainHome must already be set here; SetMainHomeManage is the call that sets it.
 			mainHome.Init(this);
