@@ -83,6 +83,12 @@ namespace CalraNor.Views.Panels.Controls
                 return;
             }
 
+            if (table == null || maps == null)
+            {
+                SetMessage(TbUserInfoMessange, "未获取到用户信息", Brushes.Red);
+                return;
+            }
+
             // The user_id filter from Init is removed, so only the edited columns are sent.
             maps.Clear();
 
@@ -97,8 +103,7 @@ namespace CalraNor.Views.Panels.Controls
             // lines together; "a\r\nb" becomes "ab".
             maps.Add("discription", new ParamBean(r.Text.Replace("\r\n", "")));
 
-            // Fails if Init found no row, because table is then null. Success is judged only by
-            // the affected row count being greater than zero.
+            // Success is judged only by the affected row count being greater than zero.
             int result = DaoUser.Instance.UpdateDataById(maps, table.Rows[0]["id"].ToString());
             if (result > 0)
             {
