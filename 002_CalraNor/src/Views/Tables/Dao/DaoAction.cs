@@ -124,6 +124,10 @@ namespace CalraNor.Views.Tables.Dao
                     // becomes "T2.role_id = 5 ".
                     sql = sql.Substring(0, sql.Length - 3);
                 }
+                else
+                {
+                    sql += "1 = 0";
+                }
 
                 sql += ")";
             }
@@ -161,6 +165,10 @@ namespace CalraNor.Views.Tables.Dao
                 if (sql.EndsWith(" OR "))
                 {
                     sql = sql.Substring(0, sql.Length - 3);
+                }
+                else
+                {
+                    sql += "1 = 0";
                 }
 
                 sql += ")";
