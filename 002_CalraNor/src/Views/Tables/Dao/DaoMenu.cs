@@ -130,6 +130,10 @@ namespace CalraNor.Views.Tables.Dao
                     // the closing bracket.
                     sql = sql.Substring(0, sql.Length - 3);
                 }
+                else
+                {
+                    sql += "1 = 0 ";
+                }
                 sql += ")";
             }
             sql += ")";
@@ -152,7 +156,7 @@ namespace CalraNor.Views.Tables.Dao
                              " FROM tb_sys_menu T1" +
                              " LEFT JOIN tb_sys_role_menu T2" +
                              " ON T1.id = T2.menu_id AND T2.role_id = " + ToSqlNumber(param["roleId"]) +
-                             " GROUP BY T1.id,T1.menu_name,T1.parent_menu_id,T1.show_order";
+                             " GROUP BY T1.id,T1.menu_id,T1.menu_name,T1.parent_menu_id,T1.show_order";
                 return dbHelper.QueryBySql(sql);
             }
             return null;
