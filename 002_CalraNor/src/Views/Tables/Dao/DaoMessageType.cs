@@ -125,6 +125,10 @@ namespace CalraNor.Views.Tables.Dao
                     // = 5 )".
                     sql = sql.Substring(0, sql.Length - 3);
                 }
+                else
+                {
+                    sql += "1 = 0";
+                }
                 sql += ")";
             }
             sql += ")";
