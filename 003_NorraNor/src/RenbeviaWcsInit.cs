@@ -132,9 +132,10 @@ namespace NorraNor
             }
             catch (Exception e)
             {
-                // A failure is only logged here; no success entry is added, and Init still goes on
+                // A failure is logged and rethrown; no success entry is added, and Init does not go on
                 // to start the print worker and the services.
                 CalraNor.Common.Log.Logger.LogError("ServerInitializer", "【ServerInit】： 配置文件载入失败! 程序将自动退出，异常信息 : " + e.Message);
+                throw;
             }
         }
 

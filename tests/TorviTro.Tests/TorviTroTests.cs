@@ -212,10 +212,16 @@ namespace TorviTro.Tests
             {
                 RenbeviaWcsInit.SorterServer.ReadConfiguration();
                 Assert.True(CalraNorCoreTests.WaitFor(serverTasksEnded) || CalraNorCoreTests.WaitFor(serverTasksEnded));
-                // Under Mono the frame decoders holding a PanelCarStatus (WPF) can't load: Init stops at
-                // DecoderManage.Init, after the frame server, the database and the JSON links are up.
-                Exception stopped = Record.Exception(() => RenbeviaWcsInit.Instance.Init());
-                Assert.True(stopped == null || stopped is TypeLoadException, "" + stopped);
+                // Under Mono RenbeviaParams (it holds the WPF main window) can't load: reading the
+                // configuration fails, and Init stops before it starts anything.
+                Assert.NotNull(Record.Exception(() => RenbeviaWcsInit.Instance.Init()));
+                Assert.True(serverTasksEnded());
+                // The services as Init brings them up after its configuration. The frame decoders holding
+                // a PanelCarStatus (WPF) can't load either: this stops at DecoderManage.Init, after the
+                // frame server, the database and the JSON links are up.
+                MethodInfo bringUp = typeof(RenbeviaWcsInit).GetMethod("InitServerInstances", BindingFlags.NonPublic | BindingFlags.Static);
+                Exception stopped = Record.Exception(() => bringUp.Invoke(null, null));
+                Assert.True(stopped == null || stopped.InnerException is TypeLoadException, "" + stopped);
                 Assert.Equal(Setting("SorterServerLocalPort"), RenbeviaWcsInit.SorterServer.ServerPort.ToString());
                 Assert.True(CalraNorCoreTests.WaitFor(peer.Pending));
                 using (TcpClient plc = CalraNorCoreTests.Connect(RenbeviaWcsInit.SorterServer.ServerHost, RenbeviaWcsInit.SorterServer.ServerPort))
