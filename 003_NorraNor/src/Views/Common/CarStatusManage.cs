@@ -1237,8 +1237,8 @@ namespace NorraNor.Views.Common
                 }
                 DrewStopButton(stopBottomInStartX, startPointY + height + yProjection * 2 + distanceY + (width + space) * slotYMidNumberConfig + adjustY - stopButtonWidth, stopButtonWidth, stopButtonWidth, stopInDistance, 2, "P", Brushes.White, 0);
                 //计算本身长度
-                stopBottomInStartX = stopBottomInStartX + 2 * stopInDistance - (globalWidth + 3) * 1.5;
-                DrewStopButton(stopBottomInStartX, startPointY + height + yProjection * 2 + distanceY + (width + space) * slotYMidNumberConfig + adjustY - stopButtonWidth, stopButtonWidth, stopButtonWidth, stopInDistance, 1, "P", Brushes.White, 0);
+                double stopBottomInNextX = stopBottomInStartX + 2 * stopInDistance - (globalWidth + 3) * 1.5;
+                DrewStopButton(stopBottomInNextX, startPointY + height + yProjection * 2 + distanceY + (width + space) * slotYMidNumberConfig + adjustY - stopButtonWidth, stopButtonWidth, stopButtonWidth, stopInDistance, 1, "P", Brushes.White, 0);
             }
             //右下角开始
             addWidth = 0;
@@ -1332,8 +1332,8 @@ namespace NorraNor.Views.Common
                 }
                 DrewStopButton(stopTopInStartX, startPointY + height, stopButtonWidth, stopButtonWidth, stopInDistance, 1, "P", Brushes.White, 0);
                 //计算本身长度
-                stopTopInStartX = stopTopInStartX + stopInDistance - (globalWidth + 3) * 2;
-                DrewStopButton(stopTopInStartX, startPointY + height, stopButtonWidth, stopButtonWidth, stopInDistance, 2, "P", Brushes.White, 0);
+                double stopTopInNextX = stopTopInStartX + stopInDistance - (globalWidth + 3) * 2;
+                DrewStopButton(stopTopInNextX, startPointY + height, stopButtonWidth, stopButtonWidth, stopInDistance, 2, "P", Brushes.White, 0);
             }
             //上中部格口开始
             for (int i = 0; i < xNumber; i++)
@@ -1574,20 +1574,19 @@ namespace NorraNor.Views.Common
         }
 
         /// <summary>
-        /// This steps a loop number backwards. A number in 1..Max is decremented, so 1 becomes 0.
-        /// Only a value already outside 1..Max, such as 0 on the next call, resets to 1. A reverse
-        /// sequence from 2 therefore goes 2, 1, 0, 1, 0, …
+        /// This steps a loop number backwards and wraps to Max before 1. Values outside 1..Max
+        /// also restart at Max. For example, with Max 106: 2→1, 1→106.
         /// </summary>
         private int updateNumber2(int number, int Max)
         {
-            if (number <= Max && number > 0)
+            if (number <= Max && number > 1)
             {
                 --number;
                 return number;
             }
             else
             {
-                return 1;
+                return Max;
             }
         }
 
