@@ -93,15 +93,15 @@ namespace NorraNor.Views.Common
         }
         private void InitImage() 
         {
-            // GetFullPath resolves these paths against the process working directory, not the
-            // executable's folder.
-            databaseImage_connect = new BitmapImage(new Uri(Path.GetFullPath("./Resources/data_apply.png"))); 
-            databaseImage_disconnect = new BitmapImage(new Uri(Path.GetFullPath("./Resources/data_delete.png"))); 
-            serverImagae_connect = new BitmapImage(new Uri(Path.GetFullPath("./Resources/connect.png"))); 
-            serverImagae_disconnect = new BitmapImage(new Uri(Path.GetFullPath("./Resources/disconnect.png"))); 
-            backImage = new BitmapImage(new Uri(Path.GetFullPath("./Resources/back_button.png"))); 
-            forwardImage = new BitmapImage(new Uri(Path.GetFullPath("./Resources/forward_button.png"))); 
-            homeImage = new BitmapImage(new Uri(Path.GetFullPath("./Resources/home.png"))); 
+            // These paths are resolved against the application's base directory, not the process
+            // working directory.
+            databaseImage_connect = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/data_apply.png")))); 
+            databaseImage_disconnect = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/data_delete.png")))); 
+            serverImagae_connect = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/connect.png")))); 
+            serverImagae_disconnect = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/disconnect.png")))); 
+            backImage = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/back_button.png")))); 
+            forwardImage = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/forward_button.png")))); 
+            homeImage = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/home.png")))); 
         }
 
         #region LoadItem
