@@ -1396,7 +1396,7 @@ namespace CalraNor.Views.Common
                 image.SetValue(Image.MarginProperty, new Thickness(3));
                 // The icon path is resolved against the process's current directory, not the
                 // assembly location.
-                image.SetValue(Image.SourceProperty, new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/" + action.Icon))));
+                image.SetValue(Image.SourceProperty, new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/" + action.Icon)))));
                 image.SetValue(Image.StretchProperty, Stretch.Fill);
                 image.SetValue(Image.WidthProperty, 16.0);
                 image.SetValue(Image.HeightProperty, 16.0);

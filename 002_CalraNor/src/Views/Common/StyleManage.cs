@@ -39,7 +39,7 @@ namespace CalraNor.Views.Common
             BrushConverter cov = new BrushConverter();
             try
             {
-                background = new ImageBrush(new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/windowBackground.jpg"))));
+                background = new ImageBrush(new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/windowBackground.jpg")))));
 
                 background = System.Windows.Media.Brushes.White;
 
@@ -151,7 +151,7 @@ namespace CalraNor.Views.Common
         {
             if (folder == null)
             {
-                folder = new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/Folder.png")));
+                folder = new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/Folder.png"))));
             }
             return folder;
         }
@@ -161,7 +161,7 @@ namespace CalraNor.Views.Common
         {
             if (picture == null)
             {
-                picture = new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/Picture.png")));
+                picture = new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/Picture.png"))));
             }
             return picture;
         }
@@ -171,7 +171,7 @@ namespace CalraNor.Views.Common
         {
             if (expanderItemIcon == null)
             {
-                expanderItemIcon = new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/expander_item.png")));
+                expanderItemIcon = new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/expander_item.png"))));
             }
             return expanderItemIcon;
         }

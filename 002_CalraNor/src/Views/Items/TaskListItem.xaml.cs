@@ -71,10 +71,10 @@ namespace CalraNor.Views.Items
             {
                 //加载对应的图片，如果没有，则使用默认图片
                 ItemImage.Source =
-                new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/" + fileName + ".png")));
+                new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/" + fileName + ".png"))));
             }catch(Exception ex){
                 ItemImage.Source =
-                new BitmapImage(new Uri(System.IO.Path.GetFullPath("./Resources/defult_item.png")));
+                new BitmapImage(new Uri(System.IO.Path.GetFullPath(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/defult_item.png"))));
                 CalraNor.Common.Log.Logger.LogError("MainWindow.LoadNewPanelControlByNewWindow", "Catch an exception : " + ex.Message);
             }
         }

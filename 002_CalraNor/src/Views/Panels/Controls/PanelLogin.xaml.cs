@@ -270,7 +270,7 @@ namespace CalraNor.Views.Panels.Controls
         {
             if (null == image)
             {
-                image = new BitmapImage(new Uri(Path.GetFullPath("./Resources/InitImage.jpg")));
+                image = new BitmapImage(new Uri(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "./Resources/InitImage.jpg"))));
             }
 
             ImageBrush background = new ImageBrush(image);
