@@ -18,6 +18,7 @@ CREATE TABLE IF NOT EXISTS tt_jt_package_result (
   nextStaCode VARCHAR(64) NULL,
   recordDate DATETIME NULL DEFAULT CURRENT_TIMESTAMP,
   serverErrorReason VARCHAR(128) NULL,
+  serverErrorCode INT NOT NULL DEFAULT 0,
   slotsContent VARCHAR(255) NULL,
   droppedSlot VARCHAR(16) NULL,
   platId VARCHAR(16) NULL,
