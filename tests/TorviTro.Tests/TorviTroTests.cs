@@ -132,6 +132,30 @@ namespace TorviTro.Tests
             Assert.Equal("成功", rows.Select("barcode = 'S2'")[0]["reason"]);
         }
 
+        /// <summary>
+        /// 错分记录: the imported sheet has a blank line before the parcel; 刷新 processes it again.
+        /// </summary>
+        [Fact]
+        public void ErrorReportFillsEachParcelsExportRowOnEveryRefresh()
+        {
+            IDaoBaseClass results = Empty(() => DaoMinovioPackageResult.Instance);
+            results.AddNewDataInfo(Row("packageCode", "P9001", "billCode", "JT9000000001", "droppedSlot", "12", "recordDate", At(0, 9)));
+            DataTable sheet = new DataTable();
+            sheet.Columns.Add(DaoErrorReport.COLUMN_BARCODE);
+            sheet.Columns.Add(DaoErrorReport.COLUMN_ERROR_SITE);
+            sheet.Columns.Add(DaoErrorReport.COLUMN_RIGHT_SITE);
+            sheet.Rows.Add("", "", "");
+            sheet.Rows.Add("JT9000000001", "A", "B");
+            DaoErrorReport report = DaoErrorReport.Instance;
+            report.dtErrorReport = sheet;
+            for (int refresh = 0; refresh < 2; refresh++)
+            {
+                report.GetDataByPage(500, 1, 2, null, null, null);
+                Assert.Single(report.dtExportData.Rows);
+                Assert.Equal("P9001", report.dtExportData.Rows[0][DaoErrorReport.COLUMN_PACKAGE]);
+            }
+        }
+
         [Fact]
         public void PlatEfficiencyPivotsTodayByHourWithATotalRow()
         {
