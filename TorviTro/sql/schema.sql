@@ -1,6 +1,6 @@
 -- TorviTro tables (MySQL/MariaDB). The framework's tb_sys_* tables are created by their DAOs;
 -- these are the tables the program's screens, the home page and NorraNor read and write.
--- Columns are the ones the DAOs name (001_TorviTroViews/src/TableControls/Basics/Dao).
+-- Columns are the ones the DAOs name (TorviTro/src/TableControls/Basics/Dao).
 
 -- 集包明细 / 分拣统计 / 网点统计
 CREATE TABLE IF NOT EXISTS tt_jt_package_result (
