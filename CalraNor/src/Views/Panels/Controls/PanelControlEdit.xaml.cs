@@ -98,9 +98,8 @@ namespace CalraNor.Views.Panels.Controls {
                     TextBox tb = element as TextBox;
                     tb.Text = row[name].ToString();
                 } else if (field.ColumnType == ColumnType.TYPE_TIME) {
-                    // A time field gets no value from the row here, so it keeps whatever the
-                    // picker shows by default.
                     PanelDataTime dt = element as PanelDataTime;
+                    dt.SetDateTime(string.Format("{0:yyyy-MM-dd HH:mm:ss}", row[name]));
                 } else if (field.ColumnType == ColumnType.TYPE_LIST) {
                     PanelCombox com = element as PanelCombox;
                     com.SetText(row[name].ToString());
