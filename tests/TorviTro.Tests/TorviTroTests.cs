@@ -314,6 +314,10 @@ namespace TorviTro.Tests
             Assert.Equal("picture", File.ReadAllText(local + "\\" + wanted.Name));
             Assert.False(ftp.Download(local, hourPath + "/" + wanted.Name, out error));
             Assert.False(ftp.Download(local, hourPath + "/JT9003_1.jpg", out error));
+
+            // The server is read-only: an upload that it refuses is reported as failed.
+            Assert.False(new CalraNor.Common.Utils.FtpUtil(Setting("FtpPath"), Setting("FtpUser"), Setting("FtpPwd"))
+                .Upload(local + "\\" + wanted.Name, hourPath, "JT9004_1.jpg"));
         }
     }
 }

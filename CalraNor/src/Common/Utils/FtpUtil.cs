@@ -174,7 +174,8 @@ namespace CalraNor.Common.Utils
         /// <param name="filename">file fullname have filepath</param>
         /// <param name="directory">upload directory</param>
         /// <param name="newFileName">file new name</param>
-        public void Upload(string filename,string directory,string newFileName) 
+        /// <returns>true once the file is sent, false when the upload failed</returns>
+        public bool Upload(string filename,string directory,string newFileName) 
         {
             FileInfo fileLength = new FileInfo(filename);
 
@@ -205,10 +206,12 @@ namespace CalraNor.Common.Utils
                 }
                 streamResponse.Close();
                 stream.Close();
+                return true;
             }
             catch (Exception ex)
             {
                 Logger.LogError("Error","upload to ftp error:" + ex.Message);
+                return false;
             }
         }
 
