@@ -64,6 +64,15 @@ namespace TorviTro.Tests
             };
             Assert.Equal(0, dao.GetCountByCondition(yesterday, userId, null, null));
 
+            // A failed insert (the id is taken) reports an error, not "no row added".
+            Assert.True(dao.AddNewDataInfo(new Dictionary<string, ParamBean>
+            {
+                { DaoBaseClass.COLUMN_ID, new ParamBean(id) },
+                { DaoUser.COLUMN_USER_ID, new ParamBean(userId) },
+                { DaoUser.COLUMN_USER_NAME, new ParamBean("same id") },
+                { DaoUser.COLUMN_USER_PASSWORD, new ParamBean("pw") },
+            }) < 0);
+
             // No id deletes nothing, not every row.
             dao.DeleteDataInfoById(null);
             Assert.Equal(1, dao.GetCountByCondition(null, userId, null, null));

@@ -118,7 +118,7 @@ namespace CalraNor.Common.Database.Oracle
             int rows = 0;
 
             // A missing or unopened connection returns -1 without showing the SQL. A failed
-            // execution returns 0 and still shows it.
+            // execution returns -1 and still shows it.
             if (Connection == null || Connection.State != ConnectionState.Open)
             {
                 return -1;
@@ -142,6 +142,7 @@ namespace CalraNor.Common.Database.Oracle
             }
             catch (Exception e)
             {
+                rows = -1;
                 Logger.LogError("DbOperator.ExecuteUpdate", "Catch an exception : " + e.Message);
             }
 
