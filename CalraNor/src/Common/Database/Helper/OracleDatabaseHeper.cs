@@ -468,9 +468,9 @@ namespace CalraNor.Common.Database.Helper
                 return 0;
             }
 
-            string sql = "CREATE TABLE \"" + tableName + "\" (";
+            string sql = "CREATE TABLE \"" + tableName.ToUpper() + "\" (";
 
-            sql += "\"id\" NUMBER(20) NOT NULL primary key,";
+            sql += "\"ID\" NUMBER(20) NOT NULL primary key,";
             foreach (string[] strs in list)
             {
                 if (strs[0].Equals("id"))
@@ -490,7 +490,7 @@ namespace CalraNor.Common.Database.Helper
                     strs[1] = "TIMESTAMP";
                     strs[2] = "6";
                 }
-                sql += "\"" + strs[0] + "\" " + strs[1] + "(" + strs[2] + ") ";
+                sql += "\"" + strs[0].ToUpper() + "\" " + strs[1] + "(" + strs[2] + ") ";
                 if (strs[3].Equals("NOT NULL"))
                 {
                     sql += "NOT NULL ";
@@ -515,7 +515,7 @@ namespace CalraNor.Common.Database.Helper
 
         public bool IsTableExit(string databaseName, string tableName)
         {
-            string sql = "select * from all_tables where TABLE_NAME = '" + EscapeSql(tableName) + "' and OWNER='" + EscapeSql(databaseName.ToUpper())+ "'";
+            string sql = "select * from all_tables where TABLE_NAME = '" + EscapeSql(tableName.ToUpper()) + "' and OWNER='" + EscapeSql(databaseName.ToUpper())+ "'";
             DataTable dt = QueryBySql(sql);
             if (dt != null && dt.Rows.Count > 0)
             {
